@@ -142,6 +142,7 @@ public class SaveMe : MonoBehaviour
                 MyAdRotator.current.OnInterstitialShown();
                 OnVideoAdCompleted();
             }
+            else _stopTimer = false;
         }
     }
 

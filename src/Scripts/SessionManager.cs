@@ -89,7 +89,7 @@ public class SessionManager : MonoBehaviour
 		}
 	}
 
-	void LoadData()
+	public void LoadData()
 	{
 		BestScore = DataManager.GetInt("BestScore", 0);
 		GamePlays = DataManager.GetInt("GamePlays", 0);

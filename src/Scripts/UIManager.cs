@@ -1,5 +1,4 @@
 using Elreno;
-using Hellmade.Sound;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

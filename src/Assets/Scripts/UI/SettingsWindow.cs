@@ -4,7 +4,7 @@ using System.Collections;
 
 public class SettingsWindow : MonoBehaviour {
 	
-	string API_URL = "https://api.game-studio.example/rhinbo/server/api.php";
+	public string API_URL = "https://api.game-studio.example/rhinbo/server/api.php";
 
 	private bool isSaving = false;
 	public GameObject ConfirmWindow;

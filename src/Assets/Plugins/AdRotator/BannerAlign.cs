@@ -1,0 +1,8 @@
+namespace Elreno.Adrotator
+{
+    public enum BannerAlign
+    {
+        Top,
+        Bottom
+    }
+}
