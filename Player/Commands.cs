@@ -15,15 +15,14 @@ public static class Commands
         "tap | tap X Y | double | swipe up|down|left|right | back | click Component.Method [arg] | click ButtonName | wait SECONDS | show | quit";
 
     // true once the game has quit (the quit command, or the game's own Application.Quit)
-    public static bool Quitted { get { return watch != null && watch.Quitted; } }
+    public static bool Quitted { get { return Engine.HasQuit; } }
 
-    static QuitWatch watch;
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
     // Settings come from the arguments, else from RHINBO_PREFS, RHINBO_PLAYER, RHINBO_API_URL, RHINBO_NEW_GAME, else defaults.
     // Boots the Loading scene and runs frames until the main menu is up; onScreen sees each new loading screen.
     // toMenu false: returns as soon as the Loading scene is up (to watch or skip the intro).
-    // seed (or RHINBO_SEED): the same game every time (tips, pieces, items, prizes).
+    // seed: the same game every time (tips, pieces, items, prizes).
     public static string Start(string prefsFolder = null, string playerName = null, string apiUrl = null, Action<string> onScreen = null, bool toMenu = true, int? seed = null)
     {
         // a launch: nothing left of a previous game in this process (tests start many)
@@ -34,13 +33,10 @@ public static class Commands
         Scenes.ApiUrl = apiUrl ?? Environment.GetEnvironmentVariable("RHINBO_API_URL") ?? "http://127.0.0.1:8085/";
         string[] promo = (Environment.GetEnvironmentVariable("RHINBO_NEW_GAME") ?? "").Split('|');
         if (promo.Length == 3) { Scenes.NewGameCode = promo[0]; Scenes.NewGameTitle = promo[1]; Scenes.NewGameURL = promo[2]; }
-        string seedText = Environment.GetEnvironmentVariable("RHINBO_SEED");
-        if (seed.HasValue || !string.IsNullOrEmpty(seedText)) UnityEngine.Random.InitState(seed ?? int.Parse(seedText, Inv));
+        if (seed.HasValue) UnityEngine.Random.InitState(seed.Value);
         SaveMe.Attempts = 0;
         typeof(UIManager).GetField("_autoStartRunOnReload", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         MissionManager.current.Reload();
-        watch = new QuitWatch(Engine.Out is QuitWatch q ? q.Inner : Engine.Out);
-        Engine.Out = watch;
         Scenes.Register();
         Engine.Boot("Loading");
         if (!toMenu) return ScreenText.Describe();
@@ -115,10 +111,7 @@ public static class Commands
                 break;
             case "quit":
                 Engine.Quit();
-                if (watch != null) watch.Quitted = true;
                 return "[quit]";
-            case "help":
-                return Help;
             default:
                 return "unknown command: " + line.Trim() + "\n" + Help;
         }
@@ -190,21 +183,5 @@ public static class Commands
             if (c != null) return c;
         }
         return null;
-    }
-
-    // passes the engine's reports through and notices the game quitting
-    class QuitWatch : TextWriter
-    {
-        public readonly TextWriter Inner;
-        public bool Quitted;
-        public QuitWatch(TextWriter inner) { Inner = inner; }
-        public override Encoding Encoding { get { return Inner.Encoding; } }
-        public override void Write(char value) { Inner.Write(value); }
-        public override void Write(string value) { Inner.Write(value); }
-        public override void WriteLine(string value)
-        {
-            if (value == "[quit]") Quitted = true;
-            Inner.WriteLine(value);
-        }
     }
 }

@@ -115,7 +115,6 @@ public class GameManager : MonoBehaviour
     void ReloadGame()
     {
         Time.timeScale = 1f;
-        SaveMe.Attempts = 0;
         MissionManager.current.SaveData();
         SessionManager.current.SaveData();
         SceneManager.LoadScene("Game");
