@@ -1,12 +1,11 @@
 // Stand-in for the game's save server (the api.php that SettingsWindow posts to): answers the "savegame" and
-// "loadgame" form posts on loopback, keeping each user's save string in memory (and in a file when one is given).
+// "loadgame" form posts on loopback, keeping each user's save string in memory.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Net;
 using System.Text;
-using System.Text.Json;
 using System.Threading;
 using System.Web;
 
@@ -15,15 +14,12 @@ namespace ApiServer
     public class Server
     {
         public string HashKey = "YOUR_API_HASH_KEY"; // GameSettings.APIHashKey
-        public string DataFile;                      // null: memory only
 
         readonly Dictionary<string, string> saves = new Dictionary<string, string>();
         HttpListener listener;
 
         public void Start(params string[] prefixes)
         {
-            if (DataFile != null && File.Exists(DataFile))
-                foreach (var kv in JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(DataFile))) saves[kv.Key] = kv.Value;
             listener = new HttpListener();
             foreach (string prefix in prefixes) listener.Prefixes.Add(prefix);
             listener.Start();
@@ -64,7 +60,6 @@ namespace ApiServer
                 if (action == "savegame" && userid != "" && !string.IsNullOrEmpty(data) && hash == MD5(HashKey + data))
                 {
                     saves[userid] = data;
-                    if (DataFile != null) File.WriteAllText(DataFile, JsonSerializer.Serialize(saves));
                     return "ok";
                 }
                 if (action == "loadgame" && hash == MD5(HashKey + userid) && saves.TryGetValue(userid, out string saved))
