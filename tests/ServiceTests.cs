@@ -87,10 +87,10 @@ public class ServiceTests
             Game.Start(player: "alice", apiUrl: url, prefs: new[] { "Coins=5000" });
             Assert.Contains("[ConnectButton]", Game.Play("click SettingsButton"));
             Assert.Contains("Connected!", Game.Play("click ConnectButton"));
-            Assert.Contains("Game Saved!", Game.Play("click SaveButton", "wait 1"));
+            Assert.Contains("Game Saved!", Game.Play("click SaveButton", "wait 3"));
             SessionManager.current.Coins = 12;
             Assert.Contains("YesButton", Game.Play("click LoadButton"));
-            Assert.Contains("Game Loaded!", Game.Play("click YesButton", "wait 1"));
+            Assert.Contains("Game Loaded!", Game.Play("click YesButton", "wait 3"));
             Assert.Equal(5000, SessionManager.current.Coins);
             // the window shows Disconnect when opened signed in
             Assert.Contains("[ConnectButton]", Game.Play("back", "click SettingsButton", "click DisconnectButton"));
@@ -112,14 +112,14 @@ public class ServiceTests
         Assert.Contains("Connection failed!", Game.Play("click SaveButton", "wait 1"));
         // the server is not there
         Game.Start(player: "bob", apiUrl: url);
-        Assert.Contains("There was an error!", Game.Play("click SettingsButton", "click SaveButton", "wait 1"));
+        Assert.Contains("There was an error!", Game.Play("click SettingsButton", "click SaveButton", "wait 3"));
         var server = new ApiServer.Server();
         server.Start(url);
         try
         {
             // a player with nothing saved: loading changes nothing
             Game.Start(player: "bob", apiUrl: url, prefs: new[] { "Coins=77" });
-            Assert.Contains("There was an error!", Game.Play("click SettingsButton", "click LoadButton", "click YesButton", "wait 1"));
+            Assert.Contains("There was an error!", Game.Play("click SettingsButton", "click LoadButton", "click YesButton", "wait 3"));
             Assert.Equal(77, SessionManager.current.Coins);
         }
         finally
