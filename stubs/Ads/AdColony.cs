@@ -17,10 +17,7 @@ namespace AdColony
         public bool ShowPostPopup;
     }
 
-    public class Zone
-    {
-        public string Identifier;
-    }
+    public class Zone { }
 
     public class InterstitialAd
     {
@@ -45,7 +42,7 @@ namespace AdColony
         {
             List<Zone> zones = new List<Zone>();
             foreach (string id in zoneIds)
-                zones.Add(new Zone { Identifier = id });
+                zones.Add(new Zone());
             AdSdk.Later(() => AdSdk.Raise(OnConfigurationCompleted, h => h(zones)));
         }
 

@@ -11,13 +11,8 @@ namespace GoogleMobileAds.Api
     public class AdSize
     {
         public static readonly AdSize SmartBanner = new AdSize(0, 0);
-        public int Width, Height;
 
-        public AdSize(int width, int height)
-        {
-            Width = width;
-            Height = height;
-        }
+        public AdSize(int width, int height) { }
     }
 
     public class AdRequest
@@ -31,16 +26,9 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message;
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
-    public class Reward : EventArgs
-    {
-        public string Type;
-        public double Amount;
-    }
+    public class Reward : EventArgs { }
 
     // what the ad kinds share: a request loads (or fails) on the next frame, until the ad is destroyed
     public abstract class AdLoader
@@ -59,7 +47,7 @@ namespace GoogleMobileAds.Api
                 if (loaded)
                     AdSdk.Raise(OnAdLoaded, h => h(this, EventArgs.Empty));
                 else
-                    AdSdk.Raise(OnAdFailedToLoad, h => h(this, new AdFailedToLoadEventArgs { Message = "No fill" }));
+                    AdSdk.Raise(OnAdFailedToLoad, h => h(this, new AdFailedToLoadEventArgs()));
             });
         }
 
@@ -109,7 +97,7 @@ namespace GoogleMobileAds.Api
             {
                 AdSdk.Raise(OnAdOpening, h => h(this, EventArgs.Empty));
                 if (!Skip)
-                    AdSdk.Raise(OnAdRewarded, h => h(this, new Reward { Type = "coins", Amount = 1 }));
+                    AdSdk.Raise(OnAdRewarded, h => h(this, new Reward()));
                 AdSdk.Raise(OnAdClosed, h => h(this, EventArgs.Empty));
             });
         }

@@ -9,7 +9,7 @@ namespace UnityEngine.Purchasing.Security
         public IAPSecurityException(string message) : base(message) { }
     }
 
-    public enum GooglePurchaseState { Purchased, Cancelled, Refunded }
+    public enum GooglePurchaseState { }
 
     public interface IPurchaseReceipt
     {

@@ -7,7 +7,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -20,9 +20,7 @@ namespace UnityEngine
                 return RuntimePlatform.LinuxPlayer;
             }
         }
-        public static bool isEditor { get { return false; } }
         public static string bundleIdentifier { get { return "com.elreno.rhinbo"; } }
-        public static string version { get { return "1.0"; } }
         public static int targetFrameRate { get; set; } = -1;
         public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
         // no advertising identifier on a desktop player: refused, as Unity does off iOS/Android/Windows Store
@@ -41,10 +39,6 @@ namespace UnityEngine
         static float scale = 1f;
         public static float time { get { return (float)timeValue; } }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get { return (float)unscaledTimeValue; } }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return (float)unscaledTimeValue; } }
-        public static float fixedDeltaTime { get { return Engine.FixedStep; } set { Engine.FixedStep = value; } }
         public static int frameCount { get; private set; }
         public static float timeScale
         {
@@ -55,12 +49,11 @@ namespace UnityEngine
         internal static void Advance()
         {
             frameCount++;
-            unscaledDeltaTime = Engine.FixedStep;
             deltaTime = Engine.FixedStep * scale;
             timeValue += deltaTime;
-            unscaledTimeValue += unscaledDeltaTime;
+            unscaledTimeValue += Engine.FixedStep;
         }
-        internal static void Reset() { timeValue = unscaledTimeValue = 0; scale = 1f; deltaTime = unscaledDeltaTime = 0f; frameCount = 0; }
+        internal static void Reset() { timeValue = unscaledTimeValue = 0; scale = 1f; deltaTime = 0f; frameCount = 0; }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }

@@ -10,8 +10,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     public class Component : Object
@@ -21,9 +20,7 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
     }
 
     public class Behaviour : Component
@@ -54,8 +51,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-        public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
         public void StopAllCoroutines() { foreach (Coroutine co in coroutines.ToArray()) co.Stop(); }
-        public static void print(object message) { Debug.Log(message); }
     }
 }

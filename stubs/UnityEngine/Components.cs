@@ -21,7 +21,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { S.values[name] = true; }
         public void SetBool(string name, bool value) { S.values[name] = value; }
-        public bool GetBool(string name) => S.values.TryGetValue(name, out object v) && v is bool b && b;
         public void SetFloat(string name, float value) { S.values[name] = value; }
         // damped: moves toward the value, reaching about two thirds of the way in dampTime
         public void SetFloat(string name, float value, float dampTime, float deltaTime)
@@ -64,7 +63,7 @@ namespace UnityEngine
         public void Stop() { playing = false; }
 
         // a temporary object that plays the clip and is destroyed when it ends, as Unity does
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
         {
             var go = new GameObject("One shot audio");
             go.transform.position = position;
@@ -79,7 +78,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public void SetColor(string name, Color value) { colors[name] = value; }
-        public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : Color.white;
     }
 
     public class Sprite : Object { }

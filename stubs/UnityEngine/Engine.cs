@@ -82,11 +82,6 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        public static void Pause(bool paused)
-        {
-            foreach (Behaviour b in behaviours.ToArray()) if (b.awoken && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, "OnApplicationPause", paused);
-        }
-
         public static void Quit()
         {
             if (quit) return;
@@ -256,7 +251,6 @@ namespace UnityEngine
         static void LoadPending()
         {
             var (index, op) = pendingLoad.Value;
-            if (op != null && !op.allowSceneActivation) { op.progress = 0.9f; return; }
             pendingLoad = null;
             LoadNow(index);
             if (op != null) { op.progress = 1f; op.isDone = true; }
@@ -269,7 +263,7 @@ namespace UnityEngine
             objects.RemoveAll(o => o.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
             doomed.RemoveAll(d => d.obj.destroyed);
-            activeScene = new Scene(scenes[index].name, index);
+            activeScene = new Scene(scenes[index].name);
             int first = behaviours.Count;
             building = true;
             try { scenes[index].build(); }

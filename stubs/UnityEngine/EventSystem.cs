@@ -5,7 +5,6 @@ namespace UnityEngine.EventSystems
     public class EventSystem
     {
         public static EventSystem current { get; } = new EventSystem();
-        public bool IsPointerOverGameObject() { return false; }
         public bool IsPointerOverGameObject(int pointerId) { return false; }
     }
 }

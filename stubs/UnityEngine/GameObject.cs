@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool activeSelfValue = true, kept, prefab;
         string tagValue = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components) : this(true, name)
         {
             transform = (Transform)Attach(Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform());
@@ -23,7 +22,6 @@ namespace UnityEngine
         public Transform transform { get; internal set; }
         public GameObject gameObject { get { return this; } }
         public string tag { get { return tagValue; } set { tagValue = value; } }
-        public int layer { get; set; }
         public bool CompareTag(string tag) { return tagValue == tag; }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy
@@ -73,22 +71,17 @@ namespace UnityEngine
             foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
         }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            Collect(this, includeInactive, list);
+            Collect(this, list);
             return list.ToArray();
         }
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
+        static void Collect<T>(GameObject go, List<T> list)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!go.activeInHierarchy) return;
             foreach (Component c in go.components) if (c is T t && !c.destroyed) list.Add(t);
-            foreach (Transform child in go.transform.children) Collect(child.gameObject, includeInactive, list);
+            foreach (Transform child in go.transform.children) Collect(child.gameObject, list);
         }
 
         // Delivers a message (OnTriggerEnter, OnControllerColliderHit, ...) to every behaviour of this object that

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4, CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4 }
+    [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
     public class Collider : Component
     {
@@ -48,7 +48,7 @@ namespace UnityEngine
     // marks its object and children as a mover: colliders under it find triggers and answer attachedRigidbody
     public class Rigidbody : Component
     {
-        public bool isKinematic, useGravity = true;
+        public bool isKinematic;
         public Rigidbody() { Physics.bodies.Add(this); }
     }
 
@@ -58,7 +58,6 @@ namespace UnityEngine
         public float height = 2f, radius = 0.5f, stepOffset = 0.3f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
 
         public override Bounds bounds
         {
@@ -74,18 +73,17 @@ namespace UnityEngine
         {
             if (!Live) { Debug.LogError("CharacterController.Move called on inactive controller"); return CollisionFlags.None; }
             Vector3 start = transform.position;
-            var hits = new List<(Collider c, Vector3 normal)>();
+            var hits = new List<Collider>();
             Bounds b = bounds, b0 = b;
             CollisionFlags flags = Physics.Sweep(this, ref b, motion, isGrounded ? stepOffset : 0f, hits);
             transform.position = start + (b.center - b0.center);
             float dt = Time.deltaTime;
             velocity = dt > 0f ? (transform.position - start) / dt : Vector3.zero;
-            collisionFlags = flags;
             isGrounded = (flags & CollisionFlags.Below) != 0;
             var told = new HashSet<Collider>();
-            foreach (var (c, n) in hits)
+            foreach (Collider c in hits)
                 if (c.Live && Live && told.Add(c))
-                    gameObject.Send("OnControllerColliderHit", new ControllerColliderHit { collider = c, point = c.bounds.ClosestPoint(b.center), normal = n, moveDirection = motion.normalized });
+                    gameObject.Send("OnControllerColliderHit", new ControllerColliderHit { collider = c });
             return flags;
         }
     }
@@ -94,9 +92,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Vector3 moveDirection { get; internal set; }
     }
 
     public class Collision
@@ -108,15 +103,10 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5, AllLayers = -1;
         internal static readonly List<Collider> all = new List<Collider>();
         internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         static HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>();
@@ -133,41 +123,33 @@ namespace UnityEngine
             all.RemoveAll(c => c.destroyed);
             return all.FindAll(c => c.Live);
         }
-        static bool InMask(Collider c, int mask) => (mask & (1 << c.gameObject.layer)) != 0;
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
             var found = new List<Collider>();
             foreach (Collider c in LiveColliders())
-                if (InMask(c, layerMask) && c.bounds.SqrDistance(position) <= radius * radius) found.Add(c);
+                if (c.bounds.SqrDistance(position) <= radius * radius) found.Add(c);
             return found.ToArray();
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default(RaycastHit);
-            float best = maxDistance;
+            float best = float.PositiveInfinity;
             bool any = false;
             foreach (Collider c in LiveColliders())
             {
-                if (!InMask(c, layerMask)) continue;
                 Bounds b = c.bounds;
                 if (b.Contains(ray.origin) || !b.IntersectRay(ray, out float d) || d > best) continue;
                 best = d; any = true;
-                Vector3 p = ray.GetPoint(d), n = Vector3.zero;
-                for (int i = 0; i < 3; i++)
-                {
-                    if (Math.Abs(p[i] - b.min[i]) < 1e-3f) { n[i] = -1; break; }
-                    if (Math.Abs(p[i] - b.max[i]) < 1e-3f) { n[i] = 1; break; }
-                }
-                hitInfo = new RaycastHit { collider = c, point = p, normal = n, distance = d };
+                hitInfo = new RaycastHit { collider = c };
             }
             return any;
         }
 
         // Moves box b by motion, one axis at a time (x, z, then y), stopping at solid colliders outside self's
-        // hierarchy; a ledge no higher than step is climbed. Collects what was touched with its contact normal.
-        internal static CollisionFlags Sweep(Component self, ref Bounds b, Vector3 motion, float step, List<(Collider c, Vector3 normal)> hits)
+        // hierarchy; a ledge no higher than step is climbed. Collects what was touched.
+        internal static CollisionFlags Sweep(Component self, ref Bounds b, Vector3 motion, float step, List<Collider> hits)
         {
             var solids = new List<(Collider c, Bounds b)>();
             Bounds reach = b;
@@ -225,7 +207,7 @@ namespace UnityEngine
         }
 
         // moves b along one axis as far as the solids allow; returns how far it went along d's direction
-        static float Advance(ref Bounds b, int axis, float d, List<(Collider c, Bounds b)> solids, List<(Collider c, Vector3 normal)> hits, ref Collider blocker)
+        static float Advance(ref Bounds b, int axis, float d, List<(Collider c, Bounds b)> solids, List<Collider> hits, ref Collider blocker)
         {
             float sign = Math.Sign(d), allowed = Math.Abs(d);
             var touched = new List<Collider>();
@@ -252,8 +234,7 @@ namespace UnityEngine
             Vector3 center = b.center; center[axis] += allowed * sign; b.center = center;
             if (touched.Count > 0)
             {
-                Vector3 n = Vector3.zero; n[axis] = -sign;
-                foreach (Collider c in touched) hits.Add((c, n));
+                hits.AddRange(touched);
                 blocker = touched[0];
             }
             return allowed * sign;

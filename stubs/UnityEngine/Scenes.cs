@@ -8,21 +8,17 @@ namespace UnityEngine
     {
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
-        internal Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
+        internal Scene(string name) { this.name = name; }
         public string name { get; }
-        public int buildIndex { get; }
-        public bool isLoaded { get { return name != null; } }
     }
 
     public static class SceneManager
@@ -30,19 +26,12 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() { return Engine.activeScene; }
-        public static void LoadScene(string sceneName) { LoadScene(Engine.SceneIndex(sceneName)); }
-        public static void LoadScene(int sceneBuildIndex) { Engine.pendingLoad = (Index(sceneBuildIndex), null); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(Engine.SceneIndex(sceneName)); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
+        public static void LoadScene(string sceneName) { Engine.pendingLoad = (Engine.SceneIndex(sceneName), null); }
+        public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation();
-            Engine.pendingLoad = (Index(sceneBuildIndex), op);
+            Engine.pendingLoad = (Engine.SceneIndex(sceneName), op);
             return op;
-        }
-        static int Index(int i)
-        {
-            if (i < 0 || i >= Engine.scenes.Count) throw new ArgumentException("Scene index " + i + " is not registered");
-            return i;
         }
 
         internal static void Loaded(Scene scene)

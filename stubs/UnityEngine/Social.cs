@@ -25,7 +25,6 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IScore
     {
-        string leaderboardID { get; }
         string userID { get; }
         long value { get; }
     }
@@ -134,13 +133,6 @@ namespace UnityEngine
                 foreach (Score s in board.OrderByDescending(s => s.value)) Engine.Out.WriteLine("  " + ++rank + ". " + s.userID + " " + s.value);
             }
             if (scores.Count == 0) Engine.Out.WriteLine("[leaderboard] no scores");
-        }
-
-        public static void ShowAchievementsUI()
-        {
-            Load();
-            Engine.Out.WriteLine("[achievements] " + user.id);
-            foreach (var a in achievements) if (a.Key.user == user.id) Engine.Out.WriteLine("  " + a.Key.id + " " + a.Value.ToString(CultureInfo.InvariantCulture));
         }
 
         internal static void Reset() { user = new LocalUser(); scores = null; achievements = null; }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): WWW, a real HTTP request (GET, or a form POST as
+// Stand-in for the Unity engine (UnityEngine): WWW, a real HTTP request (a form POST as
 // application/x-www-form-urlencoded) made in the background; a coroutine that yields it waits until it is done.
 using System;
 using System.Collections.Generic;
@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 
     public class WWW : CustomYieldInstruction
@@ -23,15 +22,13 @@ namespace UnityEngine
         byte[] data = new byte[0];
         string failure;
 
-        public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             task = Task.Run(async () =>
             {
                 try
                 {
-                    using HttpResponseMessage r = form == null ? await client.GetAsync(url) : await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+                    using HttpResponseMessage r = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
                     data = await r.Content.ReadAsByteArrayAsync();
                     if (!r.IsSuccessStatusCode) failure = (int)r.StatusCode + " " + r.ReasonPhrase;
                 }
@@ -48,10 +45,8 @@ namespace UnityEngine
             if (tasks.Length > 0) Task.WaitAll(tasks, TimeSpan.FromSeconds(Engine.FixedStep));
         }
 
-        public string url { get; }
         public bool isDone { get { return task.IsCompleted; } }
         public string error { get { return isDone ? failure : null; } }
-        public byte[] bytes { get { return isDone ? data : new byte[0]; } }
         public string text { get { return isDone ? Encoding.UTF8.GetString(data) : ""; } }
         public override bool keepWaiting { get { return !isDone; } }
     }
