@@ -43,12 +43,12 @@ namespace AdColony
             List<Zone> zones = new List<Zone>();
             foreach (string id in zoneIds)
                 zones.Add(new Zone());
-            AdSdk.Later(() => AdSdk.Raise(OnConfigurationCompleted, h => h(zones)));
+            UnityEngine.Engine.Later(() => AdSdk.Raise(OnConfigurationCompleted, h => h(zones)));
         }
 
         public static void RequestInterstitialAd(string zoneId, AdOptions adOptions)
         {
-            AdSdk.Later(() =>
+            UnityEngine.Engine.Later(() =>
             {
                 if (NoFill)
                     AdSdk.Raise(OnRequestInterstitialFailed, h => h());
@@ -61,7 +61,7 @@ namespace AdColony
         public static void ShowAd(InterstitialAd ad)
         {
             AdSdk.Shown("adcolony", ad.ZoneId);
-            AdSdk.Later(() =>
+            UnityEngine.Engine.Later(() =>
             {
                 AdSdk.Raise(OnOpened, h => h(ad));
                 AdSdk.Raise(OnRewardGranted, h => h(ad.ZoneId, true, "reward", 1));

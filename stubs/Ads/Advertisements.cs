@@ -20,7 +20,7 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string gameId, bool testMode)
         {
-            AdSdk.Later(() => initialized = true);
+            Engine.Later(() => initialized = true);
         }
 
         public static bool IsReady() { return initialized && !NoFill; }
@@ -33,7 +33,7 @@ namespace UnityEngine.Advertisements
             if (result == ShowResult.Finished)
                 AdSdk.Shown("unity", placementId);
             if (options != null && options.resultCallback != null)
-                AdSdk.Later(() => AdSdk.Raise(options.resultCallback, h => h(result)));
+                Engine.Later(() => AdSdk.Raise(options.resultCallback, h => h(result)));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace ChartboostSDK
 
         public static void cacheInterstitial(CBLocation location)
         {
-            AdSdk.Later(() =>
+            UnityEngine.Engine.Later(() =>
             {
                 interstitial = !NoFill;
                 if (interstitial)
@@ -48,7 +48,7 @@ namespace ChartboostSDK
 
         public static void cacheRewardedVideo(CBLocation location)
         {
-            AdSdk.Later(() =>
+            UnityEngine.Engine.Later(() =>
             {
                 rewardedVideo = !NoFill;
                 if (rewardedVideo)
@@ -65,7 +65,7 @@ namespace ChartboostSDK
             if (!rewardedVideo) return;
             rewardedVideo = false;
             AdSdk.Shown("chartboost", "rewarded video");
-            AdSdk.Later(() =>
+            UnityEngine.Engine.Later(() =>
             {
                 AdSdk.Raise(didCompleteRewardedVideo, h => h(location, 1));
                 AdSdk.Raise(didCloseRewardedVideo, h => h(location));

@@ -40,7 +40,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             loaded = false;
-            AdSdk.Later(() =>
+            UnityEngine.Engine.Later(() =>
             {
                 if (destroyed) return;
                 loaded = !AdRequest.NoFill;
@@ -93,7 +93,7 @@ namespace GoogleMobileAds.Api
             if (!loaded) return;
             loaded = false;
             AdSdk.Shown("admob", "rewarded video");
-            AdSdk.Later(() =>
+            UnityEngine.Engine.Later(() =>
             {
                 AdSdk.Raise(OnAdOpening, h => h(this, EventArgs.Empty));
                 if (!Skip)

@@ -21,7 +21,7 @@ public static class Vungle
 
     static void Cache()
     {
-        AdSdk.Later(() =>
+        UnityEngine.Engine.Later(() =>
         {
             playable = !NoFill;
             AdSdk.Raise(adPlayableEvent, h => h(playable));
@@ -39,7 +39,7 @@ public static class Vungle
         playable = false;
         object incentivized;
         AdSdk.Shown("vungle", options.TryGetValue("incentivized", out incentivized) && (bool)incentivized ? "rewarded video" : "interstitial");
-        AdSdk.Later(() =>
+        UnityEngine.Engine.Later(() =>
         {
             AdSdk.Raise(onAdStartedEvent, h => h());
             AdSdk.Raise(onAdFinishedEvent, h => h(new AdFinishedEventArgs { IsCompletedView = true }));

@@ -104,38 +104,13 @@ namespace UnityEngine.Purchasing
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             Store store = new Store(listener, builder.products.ToArray());
-            StoreAnswers.Later(() =>
+            Engine.Later(() =>
             {
                 if (store.products.all.Length == 0)
                     listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
                 else
                     listener.OnInitialized(store, store);
             });
-        }
-    }
-
-    // answers on the next frame, through a hidden kept object, as the store answers from its own thread
-    class StoreAnswers : MonoBehaviour
-    {
-        static StoreAnswers runner;
-        readonly List<Action> answers = new List<Action>();
-
-        public static void Later(Action answer)
-        {
-            if (runner == null)
-            {
-                GameObject go = new GameObject("StoreAnswers");
-                DontDestroyOnLoad(go);
-                runner = go.AddComponent<StoreAnswers>();
-            }
-            runner.answers.Add(answer);
-        }
-
-        void Update()
-        {
-            Action[] now = answers.ToArray();
-            answers.Clear();
-            foreach (Action answer in now) answer();
         }
     }
 
@@ -156,7 +131,7 @@ namespace UnityEngine.Purchasing
         public void InitiatePurchase(string productId)
         {
             Product product = Array.Find(products.all, p => p.definition.id == productId);
-            StoreAnswers.Later(() =>
+            Engine.Later(() =>
             {
                 if (product == null)
                     listener.OnPurchaseFailed(new Product { definition = new ProductDefinition { id = productId } }, PurchaseFailureReason.ProductUnavailable);
@@ -171,7 +146,7 @@ namespace UnityEngine.Purchasing
         }
 
         // nothing was bought before on this machine, so there is nothing to restore
-        public void RestoreTransactions(Action<bool> callback) { StoreAnswers.Later(() => callback(true)); }
+        public void RestoreTransactions(Action<bool> callback) { Engine.Later(() => callback(true)); }
 
         // payments are never deferred here
         public void RegisterPurchaseDeferredListener(Action<Product> callback) { }

@@ -30,6 +30,10 @@ namespace UnityEngine
         internal static bool building, atEndOfFrame;
         static bool quit;
         public static bool HasQuit { get { return quit; } }
+        static readonly List<Action> answers = new List<Action>();
+
+        // the SDK stand-ins answer on the next frame, as the SDKs answer from their own threads
+        public static void Later(Action answer) { answers.Add(answer); }
 
         public static void RegisterScene(string name, Action build)
         {
@@ -73,6 +77,9 @@ namespace UnityEngine
                 PhysicsStep?.Invoke();
             }
             Each("Update");
+            Action[] now = answers.ToArray();
+            answers.Clear();
+            foreach (Action answer in now) answer();
             RunCoroutines();
             Each("LateUpdate");
             atEndOfFrame = true;
@@ -98,6 +105,7 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines) co.done = true;
             coroutines.Clear();
             doomed.Clear();
+            answers.Clear();
             scenes.Clear();
             pendingLoad = null;
             activeScene = default(Scene);
