@@ -51,6 +51,17 @@ public class ProgressTests
     }
 
     [Fact]
+    public void PauseHome_EndsTheRunForOneRunTasksAndSaveMePrice()
+    {
+        Game.Start(prefs: new[] { "Bucks=3" });
+        Game.Play(RunIntoBarrier);
+        Game.Play("click SaveMe.OnSaveMeButtonPressed", "wait 1", "click PauseButton");
+        Assert.StartsWith("[Menu]", Game.Play("click PauseHomeButton", "wait 0.5"));
+        Assert.Equal("300 Remaining", MissionManager.current.GetTaskCaption(0));
+        Assert.Contains("\"x 1\"", Game.Play(RunIntoBarrier));
+    }
+
+    [Fact]
     public void J9_GameOver_CountsUpScore_NewBest_TopThree_WalletAndRetry()
     {
         Game.Start(prefs: new[] { "BestScore=20", "Score1=20", "Score2=10", "Score3=5", "Coins=100" });
@@ -289,7 +300,8 @@ public class ProgressTests
         Assert.Equal(3, MissionManager.current.GetCurrentLevel());
         Assert.Equal("Slide 15 times in total", MissionManager.current.GetTaskDescription(1));
         Assert.Equal("12 Remaining", MissionManager.current.GetTaskCaption(1));
-        Assert.Equal(0, SoundManager.current.SoundVolume);
+        // the sound is this device's setting, not progress
+        Assert.Equal(100, SoundManager.current.SoundVolume);
         Assert.Contains("CoinsBar \"1,234\"", Game.Play("wait 1"));
 
         Game.Play("quit");

@@ -215,6 +215,15 @@ public class RunTests
     }
 
     [Fact]
+    public void HeadStart_TheSprinterJacketMakesItLastLonger()
+    {
+        Game.Start(prefs: new[] { "HeadStarts=1", "CurrentJacket=2", "Jacket_level_2=2" });
+        Game.Play("tap", "click HeadStartBooster", "wait 7");
+        Assert.True(RhinboAutoPilot.current.IsActive);
+        Assert.DoesNotContain("head start", Game.Play("wait 1.5"));
+    }
+
+    [Fact]
     public void J23_FirstRunShowsTheTutorialStepsAndEndsAfterRage()
     {
         Game.Start(veteran: false);

@@ -181,7 +181,7 @@ public class ServiceTests
     [Fact]
     public void J19_ScoreOnLeaderboardAndLevelUpAchievement()
     {
-        Game.Start(player: "alice", prefs: new[] { "SocialConnected=yes", "CurrentLevel=2" });
+        Game.Start(player: "alice", prefs: new[] { "SocialConnected=yes" });
         Game.Play(RunToSaveMe);
         Game.Play("wait 6");
         int score = SessionManager.current.BestScore;

@@ -13,7 +13,6 @@ public static class DataManager
 		"Coins", "CoinsPurchased", "Bucks", "BucksPurchased", "HeadStarts", "InstaRages", "ScoreBoosters", "KeyCards", "CurrentJacket",
 		"Score1", "Score2", "Score3", "MissionSetIndex" };
 	static string[] OneKeys = { "MagnetLevel", "RageModeLevel", "CoinMultiplayerLevel", "HeadStartLevel", "ScoreBoosterLevel", "ScoreMultiplayerLevel", "CurrentLevel" };
-	static string[] FullKeys = { "SoundVolume", "MusicVolume" };
 	static string[] FloatKeys = { "AverageScore", "TotalSessionLength", "TotalRunTime", "TotalPurchases", "CurrentLevelPercent" };
 	static string[] FlagKeys = { "TutorialDone", "NewMissions-1-clicked", "NewCharacters-1-clicked" };
 	const int Jackets = 10;
@@ -40,7 +39,6 @@ public static class DataManager
 		List<string> lines = new List<string>();
 		foreach (string key in ZeroKeys) lines.Add("i|" + key + "|" + GetInt(key, 0));
 		foreach (string key in OneKeys) lines.Add("i|" + key + "|" + GetInt(key, 1));
-		foreach (string key in FullKeys) lines.Add("i|" + key + "|" + GetInt(key, 100));
 		for (int i = 0; i < Jackets; i++) lines.Add("i|Jacket_level_" + i + "|" + GetInt("Jacket_level_" + i, 0));
 		foreach (string key in FloatKeys) lines.Add("f|" + key + "|" + GetFloat(key, 0f).ToString("R", CultureInfo.InvariantCulture));
 		
@@ -88,11 +86,6 @@ public static class DataManager
 		//Show the loaded values
 		if (SessionManager.current != null) SessionManager.current.LoadData();
 		MissionManager.current.Reload();
-		if (SoundManager.current != null)
-		{
-			SoundManager.current.SetSoundVolume(GetInt("SoundVolume", 100));
-			SoundManager.current.SetMusicVolume(GetInt("MusicVolume", 100));
-		}
 		
 		return true;
 	}

@@ -104,6 +104,8 @@ public class GameManager : MonoBehaviour
 
     public void LoadMenu()
     {
+        MissionManager.current.OnGameOver();
+        SaveMe.Attempts = 0;
         ReloadGame();
     }
 

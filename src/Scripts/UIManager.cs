@@ -1259,7 +1259,7 @@ public void OnForwardButtonPressed()
                     if (!Rhinbo.current.IsRageMode())
                     {
                         SessionManager.current.HeadStarts -= 1;
-                        HeadStartActiveTime = GameSettings.current.GetHeadStartDuration(SessionManager.current.HeadStartLevel);
+                        HeadStartActiveTime = SessionManager.current.GetHeadstartDistance();
                         Rhinbo.current.GoHeadStart();
                         MissionManager.current.OnBoosterUse("Headstart");
                         SoundManager.current.PlayItemPickup();

@@ -226,7 +226,7 @@ public class MissionManager
 
     public void OnLevelUp()
     {
-        for (int i = 0; i < CurrentLevel - 1; i++)
+        for (int i = 0; i < CurrentLevel; i++)
         {
             Leaderboards.current.OnAchievementCompleted(i, 100f);
         }
