@@ -1,11 +1,11 @@
 using System;
-using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 // The player's side: starts the game and turns typed commands into touches, keys and button presses,
 // then runs a few frames and answers with what is on screen.
@@ -21,7 +21,7 @@ public static class Commands
 
     // Settings come from the arguments, else from RHINBO_PREFS, RHINBO_PLAYER, RHINBO_API_URL, RHINBO_NEW_GAME, else defaults.
     // Boots the Loading scene and runs frames until the main menu is up; onScreen sees each new loading screen.
-    // toMenu false: returns as soon as the Loading scene is up (to watch or skip the intro).
+    // toMenu false: returns as soon as the Loading scene is up (to watch or skip the intro, or to Load on).
     // seed: the same game every time (tips, pieces, items, prizes).
     public static string Start(string prefsFolder = null, string playerName = null, string apiUrl = null, Action<string> onScreen = null, bool toMenu = true, int? seed = null)
     {
@@ -38,12 +38,23 @@ public static class Commands
         typeof(UIManager).GetField("_autoStartRunOnReload", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         MissionManager.current.Reload();
         Scenes.Register();
+        firstLaunch = PlayerPrefs.GetString("ShowIntro", "yes") == "yes";
         Engine.Boot("Loading");
-        if (!toMenu) return ScreenText.Describe();
+        if (toMenu) Load(onScreen);
+        return ScreenText.Describe();
+    }
+
+    static bool firstLaunch;
+
+    // Runs the loading on until the main menu is up; onScreen sees each new loading screen.
+    // atIntro: stops while a first launch's intro shows, and then returns true.
+    public static bool Load(Action<string> onScreen = null, bool atIntro = false)
+    {
         string last = null;
         int inGame = 0;
         for (int frame = 0; frame < 6000 && inGame < 2; frame++)
         {
+            if (atIntro && firstLaunch && IntroShows()) return true;
             Engine.Frame();
             if (SceneManager.GetActiveScene().name == "Game") inGame++;
             else if (onScreen != null)
@@ -52,7 +63,15 @@ public static class Commands
                 if (s != last) onScreen(last = s);
             }
         }
-        return ScreenText.Describe();
+        return false;
+    }
+
+    // the intro is up, its first panel coming in
+    static bool IntroShows()
+    {
+        foreach (GameObject o in Engine.Objects)
+            if (o.name == "IntroImage1" && o.activeInHierarchy) return ((RectTransform)o.transform).anchoredPosition.x < 1080f;
+        return false;
     }
 
     // One command; returns the screen after it (or what went wrong).
@@ -100,7 +119,7 @@ public static class Commands
                 break;
             case "click":
                 if (a.Length < 2) return "click Component.Method [arg] | click ButtonName";
-                said = Click(a[1], a.Length > 2 ? string.Join(" ", a, 2, a.Length - 2) : null);
+                said = Click(string.Join(" ", a, 1, a.Length - 1));
                 Engine.Run(0.1f);
                 break;
             case "wait":
@@ -125,63 +144,25 @@ public static class Commands
         for (int i = 0; i < n; i++) Engine.Frame();
     }
 
-    // Presses a button on screen by its name, or calls a public method of the active component of that type (or a static one).
-    static string Click(string target, string arg)
+    // Presses a button on screen by its name, or by the call it is registered with (Scenes.Clicks); a switched-off one takes no press.
+    static string Click(string target)
     {
-        int dot = target.IndexOf('.');
-        if (dot < 0)
-        {
-            foreach (var kv in Scenes.Clicks)
-                if (kv.Key && kv.Key.activeInHierarchy && kv.Key.name == target)
-                {
-                    kv.Value.press();
-                    return null;
-                }
-            return "no button " + target + " on screen";
-        }
-        string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-        Type type = Find(typeof(UIManager).Assembly, typeName) ?? Find(typeof(GameObject).Assembly, typeName);
-        if (type == null) return "no component " + typeName;
-        MethodInfo method = null;
-        foreach (MethodInfo m in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
-            if (m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1)) method = m;
-        if (method == null) return "no method " + target + (arg == null ? "()" : "(arg)");
-        object instance = null;
-        if (!method.IsStatic)
-        {
-            instance = Instance(type);
-            if (instance == null) return "no active " + typeName + " on screen";
-        }
-        object[] args = null;
-        if (arg != null)
-        {
-            Type p = method.GetParameters()[0].ParameterType;
-            try { args = new[] { p == typeof(bool) ? bool.Parse(arg) : p == typeof(string) ? arg : Convert.ChangeType(arg, p, Inv) }; }
-            catch (Exception) { return "cannot read '" + arg + "' as " + p.Name; }
-        }
-        object result;
-        try { result = method.Invoke(instance, args); }
-        catch (TargetInvocationException e) { return target + " failed: " + e.InnerException; }
-        if (result is IEnumerator routine && instance is MonoBehaviour mb) { mb.StartCoroutine(routine); return null; }
-        return method.ReturnType == typeof(void) ? null : "=> " + result;
+        string off = null;
+        foreach (var kv in Scenes.Clicks)
+            if (kv.Key && (kv.Key.name == target || kv.Value.call == target) && OnScreen(kv.Key))
+            {
+                if (!kv.Key.GetComponent<Button>().enabled) { off = kv.Key.name + " is switched off"; continue; }
+                kv.Value.press();
+                return null;
+            }
+        return off ?? "no button " + target + " on screen";
     }
 
-    static Type Find(Assembly assembly, string name)
+    // on screen: it and every panel it is on switched on, and none slid away
+    static bool OnScreen(GameObject go)
     {
-        foreach (Type t in assembly.GetTypes())
-            if (t.Name == name) return t;
-        return null;
-    }
-
-    // the instance on screen: its object active
-    static Component Instance(Type type)
-    {
-        foreach (GameObject go in Engine.Objects)
-        {
-            if (!go.activeInHierarchy) continue;
-            Component c = go.GetComponent(type);
-            if (c != null) return c;
-        }
-        return null;
+        for (Transform t = go.transform; t != null; t = t.parent)
+            if (!ScreenText.Visible(t.gameObject)) return false;
+        return true;
     }
 }

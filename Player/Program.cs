@@ -7,17 +7,35 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        string menu = Commands.Start(onScreen: s => Console.WriteLine(s));
-        Console.WriteLine(menu);
-        string line;
-        while (!Commands.Quitted && (line = Console.ReadLine()) != null)
-        {
-            line = line.Trim();
-            if (line == "" || line.StartsWith("#")) continue;
-            Console.WriteLine("> " + line);
-            Console.WriteLine(Commands.Run(line));
-        }
+        Action<string> show = s => Console.WriteLine(s);
+        Commands.Start(onScreen: show, toMenu: false);
+        string line = null;
+        // a first launch's intro: while it shows, a typed tap skips it; any other command, or none, lets the loading run on
+        while (Commands.Load(show, atIntro: true) && (line = Next()) != null && line.StartsWith("tap"))
+            Play(line);
+        Commands.Load(show);
+        Console.WriteLine(ScreenText.Describe());
+        if (line != null && !line.StartsWith("tap")) Play(line);
+        while (!Commands.Quitted && (line = Next()) != null)
+            Play(line);
         if (!Commands.Quitted) Engine.Quit();
         return 0;
+    }
+
+    static string Next()
+    {
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line != "" && !line.StartsWith("#")) return line;
+        }
+        return null;
+    }
+
+    static void Play(string line)
+    {
+        Console.WriteLine("> " + line);
+        Console.WriteLine(Commands.Run(line));
     }
 }

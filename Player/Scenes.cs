@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Elreno.Adrotator;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 // The two scenes of the game, built from blank placeholders as Unity would load them: objects, components and
@@ -26,6 +27,18 @@ public static partial class Scenes
     {
         Engine.RegisterScene("Loading", BuildLoading);
         Engine.RegisterScene("Game", BuildGame);
+        EventSystem.UiAt = OnWindow;
+    }
+
+    // an open window covers the screen but a tenth of it at each edge: a touch there is over the UI
+    static bool OnWindow(Vector2 p)
+    {
+        if (p.x < Screen.width * 0.1f || p.x > Screen.width * 0.9f || p.y < Screen.height * 0.1f || p.y > Screen.height * 0.9f) return false;
+        foreach (GameObject root in Engine.Objects)
+            if (root.name == "Canvas" && root.transform.parent == null && root.activeInHierarchy)
+                foreach (Transform w in root.transform)
+                    if (w.name.EndsWith("Window") && ScreenText.Visible(w.gameObject)) return true;
+        return false;
     }
 
     // ---- placeholders ----

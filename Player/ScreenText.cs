@@ -50,7 +50,7 @@ public static class ScreenText
         return sb.ToString();
     }
 
-    static bool Visible(GameObject go)
+    internal static bool Visible(GameObject go)
     {
         if (!go.activeSelf) return false;
         RectTransform r = go.transform as RectTransform;
@@ -67,7 +67,8 @@ public static class ScreenText
         bool named = !top && Named(go);
         Image image = go.GetComponent<Image>();
         string mark = image != null && image.sprite != null && image.sprite.name != "" ? image.sprite.name : null;
-        if (named) tokens.Add("[" + go.name + (mark != null ? ":" + mark : "") + "]");
+        Button button = go.GetComponent<Button>();
+        if (named) tokens.Add("[" + go.name + (mark != null ? ":" + mark : "") + (button != null && !button.enabled ? " (off)" : "") + "]");
         else if (mark != null) tokens.Add(mark);
         else if (go.name == "Arrow") tokens.Add(Direction(t));
         if (image != null && Scenes.Filled.Contains(image)) tokens.Add(go.name + " " + Mathf.RoundToInt(image.fillAmount * 100f) + "%");

@@ -256,10 +256,10 @@ public class ProgressTests
         Assert.True(sound.MusicAudioSource.isPlaying);
 
         // sound off: no effect starts; music off stops the music
-        Game.Play("wait 1");
-        Game.Play("click UIManager.OnSoundButtonClick", "click UIManager.OnMusicButtonClick");
+        Game.Play("click PauseButton", "click PauseHomeButton", "wait 0.5", "click SettingsButton", "click SoundButton", "click MusicButton");
         Assert.False(sound.MusicAudioSource.isPlaying);
-        Game.Play("wait 1");
+        Game.Play("back", "tap", "wait 3");
+        Assert.True(SessionManager.current.SessionCoins > 0);
         Assert.DoesNotContain(channels, c => c.isPlaying);
     }
 

@@ -63,6 +63,33 @@ public class RunTests
     }
 
     [Fact]
+    public void Player_FirstLaunchTapsSkipTheIntro_AnyOtherCommandLetsTheLoadingRunOn()
+    {
+        TextWriter console = Console.Out;
+        try
+        {
+            foreach (string first in new[] { "tap", "show" })
+            {
+                string input = first == "tap" ? "tap\ntap\ntap\nquit\n" : "show\nquit\n";
+                Environment.SetEnvironmentVariable("RHINBO_PREFS", Game.NewFolder());
+                var output = new StringWriter();
+                Console.SetIn(new StringReader(input));
+                Console.SetOut(output);
+                Program.Main(new string[0]);
+                string text = output.ToString();
+                // taps are taken while the intro shows; another command once the loading has run on to the menu
+                Assert.Equal(first == "tap", text.IndexOf("> " + first) < text.IndexOf("[Menu]"));
+                Assert.Equal(first != "tap", text.Contains("Tap To Continue"));
+            }
+        }
+        finally
+        {
+            Console.SetOut(console);
+            Environment.SetEnvironmentVariable("RHINBO_PREFS", null);
+        }
+    }
+
+    [Fact]
     public void J2_TapStartsARunWhoseScoreFollowsDistanceTimesMultiplier()
     {
         string menu = Game.Start(prefs: new[] { "ScoreMultiplayerLevel=3" });
@@ -255,6 +282,23 @@ public class RunTests
     // ---- rules ----
 
     static void Touch(TouchPhase phase, float x, float y) { Engine.Touch(phase, new Vector2(x, y)); Engine.Frame(); }
+
+    [Fact]
+    public void Click_PressesOnlyButtonsOnScreenAndSwitchedOn_ATapOnAWindowStaysThere()
+    {
+        Game.Start(prefs: new[] { "HeadStarts=1" });
+        Assert.StartsWith("no button", Game.Play("click SessionManager.AddCoins 100000"));
+        Assert.Equal(0, SessionManager.current.Coins);
+        // the game switches the settings off while the load question is open
+        Game.Play("click SettingsButton", "tap");
+        Assert.Equal(UIManager.GameScreens.Menu, UIManager.current.GameScreen);
+        Assert.Contains("[SaveButton (off)]", Game.Play("click LoadButton"));
+        Assert.StartsWith("SaveButton is switched off", Game.Play("click SaveButton"));
+        // the booster panel has slid away
+        Game.Play("click NoButton", "back", "tap", "wait 4.5");
+        Assert.StartsWith("no button", Game.Play("click HeadStartBooster"));
+        Assert.Equal(1, SessionManager.current.HeadStarts);
+    }
 
     [Fact]
     public void ControlKit_TellsSwipesByMainDirectionFromTapsDoubleTapsAndEscape()

@@ -200,7 +200,7 @@ public class ServiceTests
         Game.Play(RunToSaveMe);
         Assert.Contains("[ConnectButton]", Game.Play("wait 6"));
         MissionManager.current.OnLevelUp();
-        Game.Play("click UIManager.ShowLeaderboards");
+        Game.Play("click HomeButton", "wait 0.5", "click BestRunsButton");
         Assert.DoesNotContain("[achievement]", Game.Out.ToString());
         Assert.DoesNotContain("[leaderboard]", Game.Out.ToString());
     }
