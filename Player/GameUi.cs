@@ -234,7 +234,8 @@ public static partial class Scenes
         GameObject buttons = Ui("Buttons", t);
         g.ConnectButton = Btn("ConnectButton", buttons.transform, "GameOver.Connect", g.Connect);
         g.LearboardsButton = Btn("LeaderboardsButton", buttons.transform, "UIManager.ShowLeaderboards", ui.ShowLeaderboards, false);
-        g.GameOverButtons = new[] { buttons };
+        // hidden while the score counts up: this row and the navigation that ShowGameOverWindow switches on
+        g.GameOverButtons = new[] { buttons, ui.RetryButton, ui.HomeButton, ui.ShopButton };
         return go;
     }
 
