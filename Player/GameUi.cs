@@ -105,10 +105,11 @@ public static partial class Scenes
         ui.NewMissions = Badge(ui.MissionsButton.transform);
         ui.RateButton = Btn("RateButton", canvas, "UIManager.OnMenuRateWindowClicked", ui.OnMenuRateWindowClicked);
         ui.RateButton.AddComponent<PulseButton>();
-        ui.NewGameIcon = Btn("NewGameIcon", canvas, "NewGame.NewGameDownload", newGame.NewGameDownload, false);
-        ui.NewGameIcon.AddComponent<PulseButton>();
-        newGame.NewGameObject = ui.NewGameIcon;
-        newGame.NewGameIcon = ui.NewGameIcon.GetComponent<Image>();
+        // the menu shows or hides the holder; the icon in it is on from a loaded promotion until clicked
+        ui.NewGameIcon = Ui("NewGame", canvas);
+        newGame.NewGameObject = Btn("NewGameIcon", ui.NewGameIcon.transform, "NewGame.NewGameDownload", newGame.NewGameDownload, false);
+        newGame.NewGameObject.AddComponent<PulseButton>();
+        newGame.NewGameIcon = newGame.NewGameObject.GetComponent<Image>();
 
         // navigation
         ui.ShopButton = Btn("ShopButton", canvas, "UIManager.OpenShop", ui.OpenShop, false);
