@@ -96,6 +96,8 @@ public static partial class Scenes
         GameObject tapToPlay = Txt("TapToPlay", canvas, "Tap To Play").gameObject;
         tapToPlay.AddComponent<TapToPlay>();
         ui.TapToPlayText = tapToPlay;
+        // the mystery boxes from the menu, shown and hidden with the other menu buttons
+        Btn("KeycardButton", tapToPlay.transform, "UIManager.OnKeycardButtonClick", ui.OnKeycardButtonClick);
         ui.SettingsButton = Btn("SettingsButton", canvas, "UIManager.ShowSettingsWindow", ui.ShowSettingsWindow);
         ui.BestRunsButton = Btn("BestRunsButton", canvas, "UIManager.ShowLeaderboards", ui.ShowLeaderboards);
         ui.MeButton = Btn("MeButton", canvas, "UIManager.ShowMeWindow", ui.ShowMeWindow);
