@@ -138,9 +138,10 @@ public static class ScreenText
                 Vector3 local = me.InverseTransformPoint(b.center);
                 float depth = Mathf.Abs(me.forward.x) * b.size.x + Mathf.Abs(me.forward.z) * b.size.z;
                 float ahead = local.z - depth / 2f;
-                // on the runner's road: not beside it (the next piece after a junction lies across the way)
+                // on the runner's road: not beside it (the next piece after a junction lies across the way);
+                // the side distance from the middle of the road, which lies a lane's width to the side in an outer lane
                 float across = Mathf.Abs(me.forward.z) * b.size.x + Mathf.Abs(me.forward.x) * b.size.z;
-                if (local.z + depth / 2f < 0f || ahead > 100f || Mathf.Abs(local.x) - across / 2f > 5f) continue;
+                if (local.z + depth / 2f < 0f || ahead > 100f || Mathf.Abs(local.x + r.GetCurrentLane() * Scenes.Lane) - across / 2f > 5f) continue;
                 string at = ahead <= 0f ? " here" : " " + Mathf.RoundToInt(ahead) + "m";
                 // lanes of the road the thing is on (pieces run along their forward)
                 int lane = Mathf.Clamp(Mathf.RoundToInt(track.transform.InverseTransformPoint(b.center).x / Scenes.Lane), -1, 1);
