@@ -6,6 +6,8 @@ using UnityEngine;
 public static partial class Scenes
 {
     public const float Lane = 3f;
+    // the magnet's volume meets only coins
+    const int CoinLayer = 8, MagnetLayer = 9;
 
     static Rhinbo BuildRhinbo()
     {
@@ -16,6 +18,7 @@ public static partial class Scenes
         cc.height = 3.5f;
         cc.center = new Vector3(0f, 1.75f, 0f);
         cc.radius = 1f;
+        go.AddComponent<Rigidbody>().isKinematic = true;
         go.AddComponent<Animator>();
         Rhinbo r = go.AddComponent<Rhinbo>();
         r.speed = 20f;
@@ -37,6 +40,10 @@ public static partial class Scenes
         r.RageModeEffect = Fx("RageModeEffect", t, 1f);
         r.RageModeObstacleHitEffects = Many(2, i => Fx("ObstacleHitEffect" + (i + 1), t, 1f));
         r.Magnet = Go("Magnet", t, default(Vector3), false);
+        // across the three lanes from any lane, and a little ahead
+        Box(r.Magnet, new Vector3(0f, 1.75f, 4f), new Vector3(15f, 4f, 10f), true);
+        r.Magnet.layer = MagnetLayer;
+        Physics.IgnoreLayerCollision(MagnetLayer, 0);
         r.Sensors = new[] {
             Sensor("AutoPilot Front Sensor", t, new Vector3(0f, 2.5f, 5f), new Vector3(2f, 4f, 8f)),
             Sensor("LeftDodge", t, new Vector3(-3f, 2f, 1f), new Vector3(2f, 3f, 6f)),
@@ -48,6 +55,8 @@ public static partial class Scenes
     {
         GameObject go = Go(name, runner);
         Box(go, center, size, true);
+        // a body of its own: what it senses is not the runner's touch
+        go.AddComponent<Rigidbody>().isKinematic = true;
         return go.AddComponent<RhinboSensor>();
     }
 
@@ -79,6 +88,7 @@ public static partial class Scenes
     {
         GameObject go = Go(name, null);
         go.tag = tag;
+        go.layer = tag == "Coin" ? CoinLayer : 0;
         Box(go, Vector3.zero, new Vector3(1.5f, 1.5f, 1.5f), true);
         return go;
     }

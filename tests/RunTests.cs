@@ -161,10 +161,14 @@ public class RunTests
         Assert.Contains("InstaRageUI \"1 x\"", screen);
         SessionManager sm = SessionManager.current;
         Assert.Equal((1, 1, 1), (sm.Bucks, sm.HeadStarts, sm.KeyCards));
-        // the money bag counts in 50 or 100 coins, doubled
+        // the money bag counts in 50 or 100 coins, doubled; the magnet draws in the left lane's coins (-365..-321), 2 each
         To(-394);
         Game.Play("swipe up", "wait 2");
-        int bag = SessionManager.current.SessionCoins - 28;
+        int left = 0;
+        foreach (Collider c in GameManager.current.Tracks[0].GetComponentsInChildren<Collider>())
+            if (c.CompareTag("Coin") && c.transform.position.x < -1f) left++;
+        Assert.True(left < 9, "left lane coins " + left);
+        int bag = SessionManager.current.SessionCoins - 28 - 2 * (9 - left);
         Assert.True(bag == 100 || bag == 200, "money bag gave " + bag);
     }
 

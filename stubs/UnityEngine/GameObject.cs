@@ -10,6 +10,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfValue = true, kept, prefab;
         string tagValue = "Untagged";
+        public int layer;
 
         public GameObject(string name, params Type[] components) : this(true, name)
         {

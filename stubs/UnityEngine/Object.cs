@@ -65,7 +65,7 @@ namespace UnityEngine
         static void Clone(Transform t, Transform parent, Dictionary<object, object> map, List<(GameObject, GameObject)> pairs)
         {
             GameObject from = t.gameObject, to = new GameObject(true, from.name);
-            to.tag = from.tag; to.activeSelfValue = from.activeSelfValue;
+            to.tag = from.tag; to.layer = from.layer; to.activeSelfValue = from.activeSelfValue;
             map[from] = to;
             pairs.Add((from, to));
             foreach (Component c in from.components)

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): physics, plainly. Every collider is a world-space box (its box through
 // the transforms up to the root); CharacterController.Move moves, stands on and is blocked by solid boxes and reports
 // what it touched; once a frame trigger enter/exit is found for overlapping pairs in different root hierarchies where
-// one collider is a mover's (on or under a CharacterController or Rigidbody); OverlapSphere and Raycast query the boxes.
+// one collider is a mover's (on or under a CharacterController or Rigidbody) and their layers are not set apart by
+// IgnoreLayerCollision; OverlapSphere and Raycast query the boxes.
 using System;
 using System.Collections.Generic;
 
@@ -110,12 +111,19 @@ namespace UnityEngine
         internal static readonly List<Collider> all = new List<Collider>();
         internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         static HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>();
+        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
         const float Skin = 0.001f, Eps = 0.0001f;
 
         static Physics()
         {
             Engine.PhysicsStep += Step;
-            Engine.Resetting += () => { all.Clear(); bodies.Clear(); triggers.Clear(); };
+            Engine.Resetting += () => { all.Clear(); bodies.Clear(); triggers.Clear(); ignored.Clear(); };
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            ignored.Add((layer1, layer2));
+            ignored.Add((layer2, layer1));
         }
 
         static List<Collider> LiveColliders()
@@ -285,6 +293,7 @@ namespace UnityEngine
                 foreach (var o in boxes)
                 {
                     if (o.root == m.root || !(m.c.isTrigger || o.c.isTrigger) || !m.b.Intersects(o.b)) continue;
+                    if (ignored.Contains((m.c.gameObject.layer, o.c.gameObject.layer))) continue;
                     now.Add(m.c.GetInstanceID() < o.c.GetInstanceID() ? (m.c, o.c) : (o.c, m.c));
                 }
             }
