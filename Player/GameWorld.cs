@@ -101,11 +101,13 @@ public static partial class Scenes
     // ---- track pieces ----
 
     // What lies on each level of a piece, z from the entry (-500) to the far end (0), lane -1 (left), 0, 1 (right):
-    // coins LANE Z1 Z2 | item LANE Z | jump Z | slide Z | block LANE Z | car/van/tram/lorry LANE Z | tut NAME Z | deco NAME X Z
+    // coins LANE Z1 Z2 | item LANE Z | jump Z | slide Z | block LANE Z | car/van/tram/lorry LANE Z | tut NAME Z | deco NAME X Z |
+    // ramp LANE Z (from Z up onto the roof of a tram, 4.25 m high)
     static readonly string[] StraightLevels = {
         "tut Jump -455; jump -415; tut Slide -370; slide -330; tut Right -285; block 0 -245; tut Left -200; block 1 -160; tut Rage -110",
         "coins 0 -470 -425; item 0 -410; jump -385; coins -1 -365 -320; slide -300; coins 1 -280 -240; car 0 -175; block 1 -140; " +
-        "item -1 -120; van -1 -90; coins 0 -80 -40; tram 1 -45; deco Billboard50 -9 -300; deco Billboard50 9 -100",
+        "item -1 -120; van -1 -90; coins 0 -80 -40; tram 1 -45; deco Billboard50 -9 -300; deco Billboard50 9 -100; " +
+        "ramp 1 -470; car 1 -380; car 1 -360",
         "coins -1 -470 -430; car 0 -380; block 1 -380; jump -330; item 0 -320; slide -280; van 1 -220; block 0 -200; coins -1 -200 -160; " +
         "car -1 -120; lorry 1 -100; jump -60; coins 0 -50 -20; deco Billboard50 -9 -300; deco Billboard50 9 -100" };
     static readonly string[] JunctionLevels = {
@@ -183,6 +185,14 @@ public static partial class Scenes
                     car.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
                     car.AddComponent<Rigidbody>().isKinematic = true;
                     car.AddComponent<CarMove>();
+                    break;
+                case "ramp":
+                    // boxes are all the physics knows: the ramp rises in steps low enough to climb as ledges
+                    GameObject ramp = Solid("Ramp", "Ramp", obstacles, f(1) * Lane, f(2), new Vector3(2.6f, 0.25f, 1f));
+                    for (int i = 2; i <= 17; i++)
+                        Box(ramp, new Vector3(0f, i * 0.125f, i - 1f), new Vector3(2.6f, i * 0.25f, 1f));
+                    GameObject tram = Solid("Tram", "BigCar", obstacles, f(1) * Lane, f(2) + 22.5f, new Vector3(2.6f, 4f, 12f));
+                    Solid("Roof", "VehicleRoof", tram.transform, 0f, 0f, new Vector3(2.6f, 0.25f, 12f), 4f);
                     break;
                 case "tut": Solid(a[1], "Tutorial", obstacles, 0f, f(2), new Vector3(10f, 10f, 2f), 0f, true); break;
                 case "deco": Go(a[1], environment, new Vector3(f(2), 0f, f(3))); break;

@@ -133,7 +133,8 @@ public static class ScreenText
             if (!track.activeInHierarchy) continue;
             foreach (Collider c in track.GetComponentsInChildren<Collider>())
             {
-                if (!c.enabled) continue;
+                // an object once, by its first box (the ramp is built of many)
+                if (!c.enabled || c != c.GetComponent<Collider>()) continue;
                 Bounds b = c.bounds;
                 Vector3 local = me.InverseTransformPoint(b.center);
                 float depth = Mathf.Abs(me.forward.x) * b.size.x + Mathf.Abs(me.forward.z) * b.size.z;

@@ -105,6 +105,25 @@ public class RunTests
     }
 
     [Fact]
+    public void J3_GroundPoundFromATramRoofSmashesThePoliceCarsAhead()
+    {
+        // the first piece's Level1: a ramp in the right lane from -470 up onto a tram's roof (-453.5..-441.5), police cars at -380 and -360
+        Game.Start(prefs: new[] { "MissionSetIndex=3" });
+        Game.Play("tap", "swipe right");
+        To(-448);
+        Assert.True(R.myTransform.position.y > 4f, "on the roof at " + R.myTransform.position);
+        Game.Play("swipe up", "wait 0.3", "swipe down", "wait 2");
+        Assert.False(R.IsDead());
+        int smashed = 0;
+        foreach (CarMove car in GameManager.current.Tracks[0].GetComponentsInChildren<CarMove>())
+            if (car.Destroyed) smashed++;
+        Assert.Equal(2, smashed);
+        string screen = Game.Play("click PauseButton");
+        Assert.Contains("SmashBonus \"+200\"", screen);
+        Assert.Contains("\"Ground-pound 3 Police Vehicles in one run\" \"1 Remaining\"", screen);
+    }
+
+    [Fact]
     public void J4_PiecesSpawnAtTheTriggerAndAreEnteredAndRecycled()
     {
         Game.Start();
