@@ -96,6 +96,8 @@ public static partial class Scenes
         GameObject tapToPlay = Txt("TapToPlay", canvas, "Tap To Play").gameObject;
         tapToPlay.AddComponent<TapToPlay>();
         ui.TapToPlayText = tapToPlay;
+        // the mystery boxes from the menu, shown and hidden with the other menu buttons
+        Btn("KeycardButton", tapToPlay.transform, "UIManager.OnKeycardButtonClick", ui.OnKeycardButtonClick);
         ui.SettingsButton = Btn("SettingsButton", canvas, "UIManager.ShowSettingsWindow", ui.ShowSettingsWindow);
         ui.BestRunsButton = Btn("BestRunsButton", canvas, "UIManager.ShowLeaderboards", ui.ShowLeaderboards);
         ui.MeButton = Btn("MeButton", canvas, "UIManager.ShowMeWindow", ui.ShowMeWindow);
@@ -105,10 +107,11 @@ public static partial class Scenes
         ui.NewMissions = Badge(ui.MissionsButton.transform);
         ui.RateButton = Btn("RateButton", canvas, "UIManager.OnMenuRateWindowClicked", ui.OnMenuRateWindowClicked);
         ui.RateButton.AddComponent<PulseButton>();
-        ui.NewGameIcon = Btn("NewGameIcon", canvas, "NewGame.NewGameDownload", newGame.NewGameDownload, false);
-        ui.NewGameIcon.AddComponent<PulseButton>();
-        newGame.NewGameObject = ui.NewGameIcon;
-        newGame.NewGameIcon = ui.NewGameIcon.GetComponent<Image>();
+        // the menu shows or hides the holder; the icon in it is on from a loaded promotion until clicked
+        ui.NewGameIcon = Ui("NewGame", canvas);
+        newGame.NewGameObject = Btn("NewGameIcon", ui.NewGameIcon.transform, "NewGame.NewGameDownload", newGame.NewGameDownload, false);
+        newGame.NewGameObject.AddComponent<PulseButton>();
+        newGame.NewGameIcon = newGame.NewGameObject.GetComponent<Image>();
 
         // navigation
         ui.ShopButton = Btn("ShopButton", canvas, "UIManager.OpenShop", ui.OpenShop, false);
@@ -234,7 +237,8 @@ public static partial class Scenes
         GameObject buttons = Ui("Buttons", t);
         g.ConnectButton = Btn("ConnectButton", buttons.transform, "GameOver.Connect", g.Connect);
         g.LearboardsButton = Btn("LeaderboardsButton", buttons.transform, "UIManager.ShowLeaderboards", ui.ShowLeaderboards, false);
-        g.GameOverButtons = new[] { buttons };
+        // hidden while the score counts up: this row and the navigation that ShowGameOverWindow switches on
+        g.GameOverButtons = new[] { buttons, ui.RetryButton, ui.HomeButton, ui.ShopButton };
         return go;
     }
 

@@ -6,6 +6,8 @@ using UnityEngine;
 public static partial class Scenes
 {
     public const float Lane = 3f;
+    // the magnet's volume meets only coins
+    const int CoinLayer = 8, MagnetLayer = 9;
 
     static Rhinbo BuildRhinbo()
     {
@@ -16,6 +18,7 @@ public static partial class Scenes
         cc.height = 3.5f;
         cc.center = new Vector3(0f, 1.75f, 0f);
         cc.radius = 1f;
+        go.AddComponent<Rigidbody>().isKinematic = true;
         go.AddComponent<Animator>();
         Rhinbo r = go.AddComponent<Rhinbo>();
         r.speed = 20f;
@@ -37,6 +40,10 @@ public static partial class Scenes
         r.RageModeEffect = Fx("RageModeEffect", t, 1f);
         r.RageModeObstacleHitEffects = Many(2, i => Fx("ObstacleHitEffect" + (i + 1), t, 1f));
         r.Magnet = Go("Magnet", t, default(Vector3), false);
+        // across the three lanes from any lane, and a little ahead
+        Box(r.Magnet, new Vector3(0f, 1.75f, 4f), new Vector3(15f, 4f, 10f), true);
+        r.Magnet.layer = MagnetLayer;
+        Physics.IgnoreLayerCollision(MagnetLayer, 0);
         r.Sensors = new[] {
             Sensor("AutoPilot Front Sensor", t, new Vector3(0f, 2.5f, 5f), new Vector3(2f, 4f, 8f)),
             Sensor("LeftDodge", t, new Vector3(-3f, 2f, 1f), new Vector3(2f, 3f, 6f)),
@@ -48,6 +55,8 @@ public static partial class Scenes
     {
         GameObject go = Go(name, runner);
         Box(go, center, size, true);
+        // a body of its own: what it senses is not the runner's touch
+        go.AddComponent<Rigidbody>().isKinematic = true;
         return go.AddComponent<RhinboSensor>();
     }
 
@@ -79,6 +88,7 @@ public static partial class Scenes
     {
         GameObject go = Go(name, null);
         go.tag = tag;
+        go.layer = tag == "Coin" ? CoinLayer : 0;
         Box(go, Vector3.zero, new Vector3(1.5f, 1.5f, 1.5f), true);
         return go;
     }
@@ -91,11 +101,13 @@ public static partial class Scenes
     // ---- track pieces ----
 
     // What lies on each level of a piece, z from the entry (-500) to the far end (0), lane -1 (left), 0, 1 (right):
-    // coins LANE Z1 Z2 | item LANE Z | jump Z | slide Z | block LANE Z | car/van/tram/lorry LANE Z | tut NAME Z | deco NAME X Z
+    // coins LANE Z1 Z2 | item LANE Z | jump Z | slide Z | block LANE Z | car/van/tram/lorry LANE Z | tut NAME Z | deco NAME X Z |
+    // ramp LANE Z (from Z up onto the roof of a tram, 4.25 m high)
     static readonly string[] StraightLevels = {
         "tut Jump -455; jump -415; tut Slide -370; slide -330; tut Right -285; block 0 -245; tut Left -200; block 1 -160; tut Rage -110",
         "coins 0 -470 -425; item 0 -410; jump -385; coins -1 -365 -320; slide -300; coins 1 -280 -240; car 0 -175; block 1 -140; " +
-        "item -1 -120; van -1 -90; coins 0 -80 -40; tram 1 -45; deco Billboard50 -9 -300; deco Billboard50 9 -100",
+        "item -1 -120; van -1 -90; coins 0 -80 -40; tram 1 -45; deco Billboard50 -9 -300; deco Billboard50 9 -100; " +
+        "ramp 1 -470; car 1 -380; car 1 -360",
         "coins -1 -470 -430; car 0 -380; block 1 -380; jump -330; item 0 -320; slide -280; van 1 -220; block 0 -200; coins -1 -200 -160; " +
         "car -1 -120; lorry 1 -100; jump -60; coins 0 -50 -20; deco Billboard50 -9 -300; deco Billboard50 9 -100" };
     static readonly string[] JunctionLevels = {
@@ -173,6 +185,14 @@ public static partial class Scenes
                     car.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
                     car.AddComponent<Rigidbody>().isKinematic = true;
                     car.AddComponent<CarMove>();
+                    break;
+                case "ramp":
+                    // boxes are all the physics knows: the ramp rises in steps low enough to climb as ledges
+                    GameObject ramp = Solid("Ramp", "Ramp", obstacles, f(1) * Lane, f(2), new Vector3(2.6f, 0.25f, 1f));
+                    for (int i = 2; i <= 17; i++)
+                        Box(ramp, new Vector3(0f, i * 0.125f, i - 1f), new Vector3(2.6f, i * 0.25f, 1f));
+                    GameObject tram = Solid("Tram", "BigCar", obstacles, f(1) * Lane, f(2) + 22.5f, new Vector3(2.6f, 4f, 12f));
+                    Solid("Roof", "VehicleRoof", tram.transform, 0f, 0f, new Vector3(2.6f, 0.25f, 12f), 4f);
                     break;
                 case "tut": Solid(a[1], "Tutorial", obstacles, 0f, f(2), new Vector3(10f, 10f, 2f), 0f, true); break;
                 case "deco": Go(a[1], environment, new Vector3(f(2), 0f, f(3))); break;

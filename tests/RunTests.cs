@@ -132,6 +132,25 @@ public class RunTests
     }
 
     [Fact]
+    public void J3_GroundPoundFromATramRoofSmashesThePoliceCarsAhead()
+    {
+        // the first piece's Level1: a ramp in the right lane from -470 up onto a tram's roof (-453.5..-441.5), police cars at -380 and -360
+        Game.Start(prefs: new[] { "MissionSetIndex=3" });
+        Game.Play("tap", "swipe right");
+        To(-448);
+        Assert.True(R.myTransform.position.y > 4f, "on the roof at " + R.myTransform.position);
+        Game.Play("swipe up", "wait 0.3", "swipe down", "wait 2");
+        Assert.False(R.IsDead());
+        int smashed = 0;
+        foreach (CarMove car in GameManager.current.Tracks[0].GetComponentsInChildren<CarMove>())
+            if (car.Destroyed) smashed++;
+        Assert.Equal(2, smashed);
+        string screen = Game.Play("click PauseButton");
+        Assert.Contains("SmashBonus \"+200\"", screen);
+        Assert.Contains("\"Ground-pound 3 Police Vehicles in one run\" \"1 Remaining\"", screen);
+    }
+
+    [Fact]
     public void J4_PiecesSpawnAtTheTriggerAndAreEnteredAndRecycled()
     {
         Game.Start();
@@ -188,10 +207,14 @@ public class RunTests
         Assert.Contains("InstaRageUI \"1 x\"", screen);
         SessionManager sm = SessionManager.current;
         Assert.Equal((1, 1, 1), (sm.Bucks, sm.HeadStarts, sm.KeyCards));
-        // the money bag counts in 50 or 100 coins, doubled
+        // the money bag counts in 50 or 100 coins, doubled; the magnet draws in the left lane's coins (-365..-321), 2 each
         To(-394);
         Game.Play("swipe up", "wait 2");
-        int bag = SessionManager.current.SessionCoins - 28;
+        int left = 0;
+        foreach (Collider c in GameManager.current.Tracks[0].GetComponentsInChildren<Collider>())
+            if (c.CompareTag("Coin") && c.transform.position.x < -1f) left++;
+        Assert.True(left < 9, "left lane coins " + left);
+        int bag = SessionManager.current.SessionCoins - 28 - 2 * (9 - left);
         Assert.True(bag == 100 || bag == 200, "money bag gave " + bag);
     }
 
