@@ -84,7 +84,9 @@ public static class Commands
         switch (a[0].ToLowerInvariant())
         {
             case "tap":
-                Vector2 p = a.Length >= 3 ? new Vector2(F(a[1]), F(a[2])) : centre;
+                float x = 0f, y = 0f;
+                if (a.Length >= 3 && !(F(a[1], out x) && F(a[2], out y))) return "tap | tap X Y";
+                Vector2 p = a.Length >= 3 ? new Vector2(x, y) : centre;
                 Engine.Touch(TouchPhase.Began, p);
                 Engine.Touch(TouchPhase.Ended, p);
                 Frames(2);
@@ -123,8 +125,8 @@ public static class Commands
                 Engine.Run(0.1f);
                 break;
             case "wait":
-                if (a.Length < 2) return "wait SECONDS";
-                Engine.Run(F(a[1]));
+                if (a.Length < 2 || !F(a[1], out float seconds)) return "wait SECONDS";
+                Engine.Run(seconds);
                 break;
             case "show":
                 break;
@@ -137,7 +139,7 @@ public static class Commands
         return said != null ? said + "\n" + ScreenText.Describe() : ScreenText.Describe();
     }
 
-    static float F(string s) { return float.Parse(s, NumberStyles.Float, Inv); }
+    static bool F(string s, out float f) { return float.TryParse(s, NumberStyles.Float, Inv, out f); }
 
     static void Frames(int n)
     {

@@ -86,6 +86,12 @@ public class ProgressTests
         Assert.StartsWith("[Game]", screen);
         Assert.True(Rhinbo.current.Distance > 10);
         Assert.Equal(100 + earned, SessionManager.current.Coins);
+
+        // the first game ever: its score is the best one shown
+        Game.Start();
+        Game.Play(RunIntoBarrier);
+        score = Mathf.FloorToInt(SessionManager.current.GameScore);
+        Assert.Contains("\"" + score + "\" \"Best: " + score + "\"", Game.Play(Hurry, Hurry, "wait 1.5"));
     }
 
     [Fact]
@@ -141,6 +147,20 @@ public class ProgressTests
 
         screen = Game.Play("click ForwardButton", "wait 1.5");
         Assert.StartsWith("[GameOver]", screen);
+
+        // boxes left for a bonus to collect: forward from the missions goes back to them
+        string folder = Game.NewFolder();
+        Prefs(folder, "Task_2_0", 2f); // Collect 2 Boosters in total: done
+        Game.Start(folder, prefs: new[] { "KeyCards=1" });
+        Game.Play(RunIntoBarrier[0], RunIntoBarrier[1], Hurry, Hurry, "click ForwardButton");
+        Assert.StartsWith("[GameOverMissions]", Game.Play("click CollectButton3", "wait 1"));
+        Assert.StartsWith("[MysteryBox]", Game.Play("click ForwardButton"));
+
+        // the boxes left while one opens: the keycard is back, and the next box opens
+        Game.Start(prefs: new[] { "KeyCards=1" });
+        Game.Play("click KeycardButton", "tap 270 960", "click ForwardButton");
+        Assert.Equal(1, SessionManager.current.KeyCards);
+        Assert.Contains("PrizeText \"You got", Game.Play("click KeycardButton", "tap 810 960", "wait 2"));
     }
 
     [Fact]
@@ -219,6 +239,12 @@ public class ProgressTests
         Game.Play("click PauseButton");
         Assert.StartsWith("[Menu]", Game.Play("click PauseHomeButton", "wait 0.5"));
         Assert.Equal(1f, Time.timeScale);
+
+        // back in Save Me declines it
+        Assert.StartsWith("[SaveMe]", Game.Play(RunIntoBarrier));
+        Assert.StartsWith("[GameOver]", Game.Play("back", "wait 1.5"));
+        Assert.DoesNotContain("[quit]", Game.Out.ToString());
+        Assert.StartsWith("[Menu]", Game.Play("click HomeButton", "wait 0.5"));
 
         // back in the main menu leaves the game
         Game.Play("back");

@@ -175,6 +175,24 @@ public class RunTests
         To(6);
         Assert.False(R.IsDead());
         Assert.True(gm.GetCurrentTrack() == next && gm.GetNextSpawnedTrack() == null && !first.activeSelf);
+
+        // a piece laid away from the origin fills the coin path between its nodes where the nodes lie
+        GameObject piece = new GameObject("Path Piece");
+        Transform coins = new GameObject("Coins").transform;
+        coins.parent = new GameObject("Level1").transform;
+        coins.parent.parent = piece.transform;
+        foreach (string node in new[] { "0-S", "0-E" })
+        {
+            Transform t = new GameObject(node) { tag = "Coin" }.transform;
+            t.parent = coins;
+            t.localPosition = new Vector3(0f, 1f, node == "0-S" ? -100f : -50f);
+        }
+        piece.transform.position = new Vector3(0f, 0f, 1000f);
+        piece.AddComponent<Track>();
+        Collider[] laid = coins.GetComponentsInChildren<Collider>();
+        Assert.Equal(10, laid.Length);
+        foreach (Collider c in laid)
+            Assert.InRange(c.transform.position.z, 900f, 950f);
     }
 
     static void Place(GameObject prefab, string name, float z)

@@ -35,6 +35,16 @@ public class Mysterybox : MonoBehaviour
             Sparkles[i].SetActive(true);
     }
 
+    // a box left while opening gives its keycard back
+    void OnDisable()
+    {
+        if (isBoxOpenning)
+        {
+            isBoxOpenning = false;
+            SessionManager.current.KeyCards = SessionManager.current.KeyCards + 1;
+        }
+    }
+
     // Update is called once per frame
     void Update ()
     {

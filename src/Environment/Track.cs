@@ -176,13 +176,13 @@ using UnityEngine;
 
         private void _fillCoins(int level, Transform _placeHolder, Transform _start, Transform _end)
         {
-            float distanceBetweenStartAndEnd = Vector3.Distance(_start.position, _end.position);
+            float distanceBetweenStartAndEnd = Vector3.Distance(_start.localPosition, _end.localPosition);
             float intervals = Mathf.Floor(distanceBetweenStartAndEnd / CoinInterval);
             for (int i = 1; i < intervals; i++)
             {
 
-                Vector3 position = Vector3.Lerp(_start.transform.position, _end.transform.position, i / intervals);
-                if (Mathf.Abs(_start.position.y - _end.position.y) > 0.5f)
+                Vector3 position = Vector3.Lerp(_start.transform.localPosition, _end.transform.localPosition, i / intervals);
+                if (Mathf.Abs(_start.localPosition.y - _end.localPosition.y) > 0.5f)
                 {
                     //Jump height
                     Vector3 heightPoint = Vector3.up;

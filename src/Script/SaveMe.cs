@@ -37,7 +37,7 @@ public class SaveMe : MonoBehaviour
 		price = Mathf.FloorToInt(Mathf.Pow(2, Attempts));
 		cost.text = "x " + price;
 
-        if (_watchVideoClicked == false && Attempts == 0 && MyAdRotator.current.IsVideoLoaded())
+        if (_watchVideoClicked == false && Attempts == 0 && MyAdRotator.current != null && MyAdRotator.current.IsVideoLoaded())
         {
             SaveMeButtonRect.anchoredPosition = new Vector2(-3.0f, -127.0f);
             VideoAdRect.anchoredPosition = new Vector2(-3.0f, 26.0f);
@@ -144,6 +144,7 @@ public class SaveMe : MonoBehaviour
             }
             else _stopTimer = false;
         }
+        else _stopTimer = false;
     }
 
     public void OnVideoAdCompleted()

@@ -270,7 +270,7 @@ public class UIManager : MonoBehaviour
                 {
                     LoadMainMenu();
                 }
-                else
+                else if (GameScreen != GameScreens.SaveMe)
                 {
                     Application.Quit();
                 }
@@ -862,7 +862,7 @@ public void OnForwardButtonPressed()
             }
         }
 
-        if (GameScreen == GameScreens.MysteryBox)
+        else if (GameScreen == GameScreens.MysteryBox)
         {
             MysteryBoxKeycardCount.SetActive(false);
             MysteryboxKeycardIcon.SetActive(false);
@@ -1471,7 +1471,7 @@ public void OnForwardButtonPressed()
             {
                 SmashBonusPoints = SmashBonusPoints - _adding;
                 if (SmashBonusPoints < 0)
-                { SmashBonusPoints = 0; }
+                { _adding += SmashBonusPoints; SmashBonusPoints = 0; }
 
                 SessionManager.current.GameScore = SessionManager.current.GameScore + _adding;
                 if (SmashBonusPoints > 0)

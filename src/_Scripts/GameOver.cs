@@ -59,7 +59,7 @@ public class GameOver : MonoBehaviour
 			_bestScore = _currentScore;
 		
 		if (_steps > _currentScore)
-			_steps = _currentScore;
+			_steps = Mathf.Max(_currentScore, 1);
 			
 		float additions = _currentScore / _steps;
 		
@@ -92,7 +92,7 @@ public class GameOver : MonoBehaviour
 		SessionManager.current.Score2 = scores[1];
 		SessionManager.current.Score3 = scores[2];
 		
-		if (_bestScore < _currentScore)
+		if (SessionManager.current.BestScore < _currentScore)
 			SessionManager.current.BestScore = _currentScore;
 		
 		Score.text = Mathf.FloorToInt(_score).ToString();
@@ -109,7 +109,8 @@ public class GameOver : MonoBehaviour
 		
 		SocialManager.current.OnGameOver();
 		
-		Elreno.Adrotator.MyAdRotator.current.ShowInterstitials(false);
+		if (Elreno.Adrotator.MyAdRotator.current != null)
+			Elreno.Adrotator.MyAdRotator.current.ShowInterstitials(false);
 		
 		for (int i = 0; i < GameOverButtons.Length; i++)
 			GameOverButtons[i].SetActive(true);

@@ -67,8 +67,6 @@ public class Loading : MonoBehaviour
 		yield return new WaitForSeconds(SplashDelay);
 		
 		Instantiate(SoundManagerPrefab);
-		TapToSkip.SetActive(true);
-		Intro.SetActive(true);
 		
 		bool _showIntro = false;
 		
@@ -80,6 +78,8 @@ public class Loading : MonoBehaviour
 		
 		if (_showIntro)
 		{
+			TapToSkip.SetActive(true);
+			Intro.SetActive(true);
 			yield return new WaitForSeconds(0.5f);
 			
 			SoundManager.current.PlayDodge();

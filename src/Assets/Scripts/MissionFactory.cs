@@ -1625,8 +1625,8 @@ public class MissionFactory
         int dynamicStartLevel = maxLevelCount - dynamicLevelCount;
         if (_missionSetLevel > maxLevelCount)
         {
-            int loop = (int)Mathf.Floor((_missionSetLevel - dynamicLevelCount) / dynamicStartLevel);
-            int curLevelSet = _missionSetLevel - (loop * dynamicStartLevel);
+            int loop = (int)Mathf.Floor((_missionSetLevel - dynamicStartLevel - 1) / dynamicLevelCount);
+            int curLevelSet = _missionSetLevel - (loop * dynamicLevelCount);
             return MissionFactory.GetTask(curLevelSet, _taskIndex, loop);
         }
         else
@@ -1646,7 +1646,7 @@ public class MissionFactory
                     missionValue = newMeterValue;
                 }
 
-                _missionSetLevel += (_loop * dynamicStartLevel);
+                _missionSetLevel += (_loop * dynamicLevelCount);
             }
         }
         return new MissionTask(missionEvent, missionText, missionValue, rating, quantityCanEvolve, _taskIndex, _missionSetLevel);

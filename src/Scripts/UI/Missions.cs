@@ -88,7 +88,7 @@ public class Missions : MonoBehaviour
             }
 
             float _width = (100 - _displayingRankBarAmount) * (MinRankBarWidth - MaxRankBarWidth) / 100f;
-            RankBar.offsetMax = new Vector2(_width, -12f);
+            RankBar.offsetMax = new Vector2(_width + MaxRankBarWidth, -12f);
             RankPercent.text = Mathf.FloorToInt(_displayingRankBarAmount).ToString() + "%";
         }
     }
@@ -131,7 +131,7 @@ public class Missions : MonoBehaviour
 
         RankBarPercent = _displayingRankBarAmount = MissionManager.current.GetCurrentLevelProgress();
         float _newWidth = (100 - RankBarPercent) * (MinRankBarWidth - MaxRankBarWidth) / 100f;
-        RankBar.offsetMax = new Vector2(_newWidth, -12f);
+        RankBar.offsetMax = new Vector2(_newWidth + MaxRankBarWidth, -12f);
         RankPercent.text = Mathf.FloorToInt(_displayingRankBarAmount).ToString() + "%";
         ScoreMultiplierText.text = "x" + UIManager.current.GetScoreMultiplayerLevel();
         RankTitle.text = "Level " + MissionManager.current.GetCurrentLevel() + " : " + MissionManager.current.GetCurrentTitle();

@@ -138,7 +138,7 @@ namespace Elreno.Adrotator
                 };
                 Ads.OnRewardGranted += (string zoneId, bool success, string name, int amount) =>
                 {
-                    if (zoneId == videoZoneId)
+                    if (zoneId == videoZoneId && success)
                     {
                         MyAdRotator.current.OnVideoReward(3, GetName());
                     }

@@ -178,6 +178,7 @@ namespace Elreno.Adrotator
                 return;
             }
 
+            if (interstitial != null) interstitial.Destroy();
             // Initialize an InterstitialAd.
             interstitial = new InterstitialAd("YOUR_ADMOB_INTERSTITIAL_UNIT_ID");
 

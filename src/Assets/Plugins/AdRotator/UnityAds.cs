@@ -47,7 +47,7 @@ namespace Elreno.Adrotator
 
         public void Init()
         {
-            if (!isInit && this.enabled)
+            if (!isInit && isEnabled)
             {
                 Admob.current.RequestVideo();
 

@@ -259,6 +259,7 @@ public class SettingsWindow : MonoBehaviour {
 			if (result)
 			{
 				StatusText.text = "Connected!";
+				DisconnectButton.gameObject.SetActive(true);
 			}
 			else
 			{
@@ -276,6 +277,7 @@ public class SettingsWindow : MonoBehaviour {
 		SocialManager.current.Logout();
 		ConnectButton.gameObject.SetActive(true);
 		DisconnectButton.gameObject.SetActive(false);
+		StatusText.gameObject.SetActive(true);
 		StatusText.text = "Logged Out!";
 	}
 }

@@ -25,7 +25,7 @@ public class TapToPlay : MonoBehaviour
 	{
 		while(true)
 		{
-			for (int n = 0; n < Random.Range(5, 10); n ++)
+			for (int n = 0, shakes = Random.Range(5, 10); n < shakes; n ++)
 			{
 				for (int i = 0; i < 4; i ++)
 				{

@@ -30,6 +30,11 @@ public class UIBooster : MonoBehaviour
 		CurrentRow = -1;
 	}	
 
+	void OnDestroy()
+	{
+		boosters.Remove(this);
+	}
+
 	private IEnumerator SlideIn()
 	{
 		int[] yPositions = {-110, -160, -210};
