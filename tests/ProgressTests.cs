@@ -19,7 +19,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J8_DeathOpensSaveMe_PayingGoesOnAtDoublingPrice_CountdownEndsInGameOver()
+    public void DeathOpensSaveMe_PayingGoesOnAtDoublingPrice_CountdownEndsInGameOver()
     {
         Game.Start(prefs: new[] { "Bucks=3" });
         string screen = Game.Play(RunIntoBarrier);
@@ -62,7 +62,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J9_GameOver_CountsUpScore_NewBest_TopThree_WalletAndRetry()
+    public void GameOver_CountsUpScore_NewBest_TopThree_WalletAndRetry()
     {
         Game.Start(prefs: new[] { "BestScore=20", "Score1=20", "Score2=10", "Score3=5", "Coins=100" });
         Game.Play(RunIntoBarrier);
@@ -95,7 +95,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J10_Missions_FedByRun_CollectAndSkip_LevelUpAndNextSet()
+    public void Missions_FedByRun_CollectAndSkip_LevelUpAndNextSet()
     {
         string folder = Game.NewFolder();
         Prefs(folder, "Task_1_0", 19f); // Jump 20 times in total: one to go
@@ -125,7 +125,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J11_MysteryBox_AfterRunWithKeycard_TapABoxForAPrize()
+    public void MysteryBox_AfterRunWithKeycard_TapABoxForAPrize()
     {
         Game.Start(prefs: new[] { "KeyCards=1", "Coins=10" });
         string screen = Game.Play(RunIntoBarrier[0], RunIntoBarrier[1], Hurry, Hurry);
@@ -164,7 +164,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J12_Shop_UpgradesAndBuysWithCoins_TooFewOpensCoinShop()
+    public void Shop_UpgradesAndBuysWithCoins_TooFewOpensCoinShop()
     {
         Game.Start(prefs: new[] { "Coins=3500" });
         string screen = Game.Play("click FrontShopButton");
@@ -184,7 +184,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J14_Wardrobe_BuyUpgradeEquipJackets_BonusApplied()
+    public void Wardrobe_BuyUpgradeEquipJackets_BonusApplied()
     {
         Game.Start(prefs: new[] { "Coins=6000", "Bucks=60" });
         Game.Play("click MeButton");
@@ -211,7 +211,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J18_PauseResume_AndBackThroughWindows()
+    public void PauseResume_AndBackThroughWindows()
     {
         Game.Start();
         Assert.StartsWith("[FrontEndMissions]", Game.Play("click MissionsButton"));
@@ -252,7 +252,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J22_DistanceMeter_BestScoreToBeatSlidesIn()
+    public void DistanceMeter_BestScoreToBeatSlidesIn()
     {
         Game.Start(prefs: new[] { "BestScore=500" });
         string screen = Game.Play("tap", "wait 4.6", "swipe up", "wait 4.15");
@@ -266,7 +266,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J24_Sound_MusicInMenu_CoinClipOnAChannel()
+    public void Sound_MusicInMenu_CoinClipOnAChannel()
     {
         Game.Start();
         SoundManager sound = SoundManager.current;
@@ -290,7 +290,7 @@ public class ProgressTests
     }
 
     [Fact]
-    public void J25_CoinsUpgradeAndSoundSetting_KeptAcrossLaunches()
+    public void CoinsUpgradeAndSoundSetting_KeptAcrossLaunches()
     {
         string folder = Game.NewFolder();
         Game.Start(folder, prefs: new[] { "Coins=600" });

@@ -41,7 +41,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J1_LaunchShowsSkippableIntroTipAndSignsInBeforeTheMenu()
+    public void LaunchShowsSkippableIntroTipAndSignsInBeforeTheMenu()
     {
         string folder = Game.NewFolder();
         Game.Prefs(folder, "SocialConnected=yes");
@@ -90,7 +90,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J2_TapStartsARunWhoseScoreFollowsDistanceTimesMultiplier()
+    public void TapStartsARunWhoseScoreFollowsDistanceTimesMultiplier()
     {
         string menu = Game.Start(prefs: new[] { "ScoreMultiplayerLevel=3" });
         Assert.Contains("\"Tap To Play\"", menu);
@@ -106,7 +106,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J3_SwipesDodgeJumpSlideChargeAndTurnAtTheJunction()
+    public void SwipesDodgeJumpSlideChargeAndTurnAtTheJunction()
     {
         Game.Start();
         Game.Play("tap");
@@ -132,7 +132,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J3_GroundPoundFromATramRoofSmashesThePoliceCarsAhead()
+    public void GroundPoundFromATramRoofSmashesThePoliceCarsAhead()
     {
         // the first piece's Level1: a ramp in the right lane from -470 up onto a tram's roof (-453.5..-441.5), police cars at -380 and -360
         Game.Start(prefs: new[] { "MissionSetIndex=3" });
@@ -151,7 +151,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J4_PiecesSpawnAtTheTriggerAndAreEnteredAndRecycled()
+    public void PiecesSpawnAtTheTriggerAndAreEnteredAndRecycled()
     {
         Game.Start();
         GameManager gm = GameManager.current;
@@ -203,7 +203,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J5_CoinsByColourDoubledByTheMultiplierAndEveryPickup()
+    public void CoinsByColourDoubledByTheMultiplierAndEveryPickup()
     {
         Game.Start();
         Game.Play("tap");
@@ -237,7 +237,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J6_InstaRageSmashesPoliceCarAndVanForBonusPoints()
+    public void InstaRageSmashesPoliceCarAndVanForBonusPoints()
     {
         Game.Start(prefs: new[] { "InstaRages=1", "RageModeLevel=6" });
         Game.Play("tap");
@@ -263,7 +263,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J7_HeadStartSteersByItselfThenTheScoreBoosterDoublesTheScore()
+    public void HeadStartSteersByItselfThenTheScoreBoosterDoublesTheScore()
     {
         Game.Start(prefs: new[] { "HeadStarts=1", "ScoreBoosters=1" });
         Assert.Contains("BoosterPanel \"x 1\" [HeadStartBooster]", Game.Play("tap"));
@@ -292,7 +292,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J23_FirstRunShowsTheTutorialStepsAndEndsAfterRage()
+    public void FirstRunShowsTheTutorialStepsAndEndsAfterRage()
     {
         Game.Start(veteran: false);
         Assert.Equal(0, GameManager.current.GetCurrentLevel());

@@ -14,7 +14,7 @@ public class ServiceTests
     static string Wallet() { return SessionManager.current.Coins + "/" + SessionManager.current.Bucks; }
 
     [Fact]
-    public void J13_PacksShowUsdPricesAndUnpaidPurchaseFails()
+    public void PacksShowUsdPricesAndUnpaidPurchaseFails()
     {
         Game.Start();
         string coins = Game.Play("click CoinsPlusButton");
@@ -50,7 +50,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void J15_SoundAndMusicOffKeptAcrossLaunches()
+    public void SoundAndMusicOffKeptAcrossLaunches()
     {
         string folder = Game.NewFolder();
         Game.Start(folder);
@@ -77,7 +77,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void J16_SaveToServerAndLoadItBack()
+    public void SaveToServerAndLoadItBack()
     {
         string url = FreeUrl();
         var server = new ApiServer.Server();
@@ -139,7 +139,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void J17_RatePromptAfterLongPlayOpensStoreOnce()
+    public void RatePromptAfterLongPlayOpensStoreOnce()
     {
         string folder = LongPlayer();
         Game.Start(folder);
@@ -179,7 +179,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void J19_ScoreOnLeaderboardAndLevelUpAchievement()
+    public void ScoreOnLeaderboardAndLevelUpAchievement()
     {
         Game.Start(player: "alice", prefs: new[] { "SocialConnected=yes" });
         Game.Play(RunToSaveMe);
@@ -206,7 +206,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void J20_InterstitialAfterGameOverAndVideoRevives()
+    public void InterstitialAfterGameOverAndVideoRevives()
     {
         Game.Start();
         Game.Play(RunToSaveMe);
@@ -276,7 +276,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void J21_NewGameIconOpensItsPageOnce()
+    public void NewGameIconOpensItsPageOnce()
     {
         Scenes.NewGameCode = "rhinbo2";
         Scenes.NewGameTitle = "Rhinbo 2";
