@@ -346,7 +346,7 @@ public class UIManager : MonoBehaviour
         {
             if (Rhinbo.current.IsRageMode())
             {
-                float _amount = (float)(Rhinbo.current.RageModeActiveTime / GameSettings.current.GetRageModeDuration(SessionManager.current.RageModeLevel));
+                float _amount = Rhinbo.current.RageModeActiveTime / GameSettings.current.GetRageModeDuration(SessionManager.current.RageModeLevel);
                 _rageModeChargeAmount = 0f;
                 RageModeMaskImage.fillAmount = _amount;
             }

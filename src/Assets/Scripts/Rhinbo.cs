@@ -236,7 +236,7 @@ public class Rhinbo : MonoBehaviour
 
         for (int i = 0; i < 2; i++)
         {
-            RageModeObstacleHitEffects[i].transform.position = myTransform.position + myTransform.forward * (float)(2 - (i * 1)) * 3f + myTransform.up * 3f;
+            RageModeObstacleHitEffects[i].transform.position = myTransform.position + myTransform.forward * (2 - i) * 3f + myTransform.up * 3f;
             RageModeObstacleHitEffects[i].transform.parent = myTransform;
             RageModeObstacleHitEffects[i].SetActive(true);
         }
@@ -468,7 +468,7 @@ public class Rhinbo : MonoBehaviour
                 _move.z = 0f;
 
                 // Correct Lane
-                float factor = (float)_currentLane;
+                float factor = _currentLane;
                 if (direction.x < 0)
                 {
                     factor = -_currentLane;
@@ -502,7 +502,7 @@ public class Rhinbo : MonoBehaviour
                 _move.x = 0f;
 
                 // Correct Lane
-                float factor = (float)_currentLane;
+                float factor = _currentLane;
                 if (direction.z > 0)
                 {
                     factor = -_currentLane;
@@ -650,7 +650,7 @@ public class Rhinbo : MonoBehaviour
             {
                 for (int i = 0; i < 2; i++)
                 {
-                    RageModeObstacleHitEffects[i].transform.position = myTransform.position + myTransform.forward * (float)(2 - (i * 1)) * 3f + myTransform.up * 3f;
+                    RageModeObstacleHitEffects[i].transform.position = myTransform.position + myTransform.forward * (2 - i) * 3f + myTransform.up * 3f;
                     RageModeObstacleHitEffects[i].transform.parent = myTransform;
                     RageModeObstacleHitEffects[i].SetActive(true);
                 }

@@ -200,15 +200,13 @@ namespace Elreno.Adrotator
         void didCacheRewardedVideo(ChartboostSDK.CBLocation location)
         {
 
-            bool isRewardVideoReady = ChartboostSDK.Chartboost.hasRewardedVideo(ChartboostSDK.CBLocation.Default);
-
-            if (isRewardVideoReady)
+            if (ChartboostSDK.Chartboost.hasRewardedVideo(ChartboostSDK.CBLocation.Default))
             {
-                this.isRewardVideoReady = true;
+                isRewardVideoReady = true;
             }
             else
             {
-                this.isRewardVideoReady = false;
+                isRewardVideoReady = false;
                 MyAdRotator.current.OnAdEvent("chartboost-video-no");
             }
         }
